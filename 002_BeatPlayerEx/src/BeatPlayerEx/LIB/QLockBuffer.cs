@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.Threading;
+
+
+namespace LIB
+{
+    class QLockBuffer<T>
+    {
+
+        public bool         bEnd = false;
+        
+        public ManualResetEvent readDone = new ManualResetEvent(false);
+
+        public LockWait readLock = new LockWait();
+
+        public readonly object qLocker = new object();
+
+        public Queue<T> q = new Queue<T>();
+
+        public void End()
+        {            
+            bEnd = true;
+            readDone.Reset();
+            Monitor.Exit(qLocker);
+
+        }
+
+        public void Clear()
+        {
+            q.Clear();
+
+        }
+
+
+
+        public void Put(T value)
+        {
+            Monitor.Enter(qLocker);
+            q.Enqueue(value);
+            readDone.Set();
+            Monitor.Exit(qLocker);
+        }
+        public T Get()
+        {
+            return q.Dequeue();
+
+        }
+
+
+        public T GetReadWait()
+        {
+            T value = (T)default;
+
+            Monitor.Enter(qLocker);
+            if(q.Count > 0)
+            {
+                value = q.Dequeue();
+            }
+            Monitor.Exit(qLocker);
+
+            return value;
+        }
+
+        public T GetWait()
+        {
+
+            T value = (T)default;
+
+            while (bEnd == false)
+            {
+
+                Monitor.Enter(qLocker);
+                if (q.Count > 0)
+                {
+                    value = q.Dequeue();
+                    Monitor.Exit(qLocker);
+                    break;
+                }
+
+                readDone.Reset();
+                Monitor.Exit(qLocker);
+                readDone.WaitOne();
+
+            }
+
+
+
+            return value;
+        }
+
+
+
+
+
+
+
+    }
+}

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using winEVVORIOEx.LIB;
+using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO;
+using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
+using winEVVORIOEx.LIB.LOG;
+
+namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
+{
+    ///<summary>
+    ///터미널 파일이름 으로 검사
+    ///</summary>
+    class BeatInspect_TerminalExeFiles
+    {
+        ///<summary>
+        ///생성자
+        ///</summary>
+        public BeatInspect_TerminalExeFiles()
+        {
+
+        }
+        ///<summary>
+        ///로드
+        ///</summary>
+        public void Load()
+        {
+
+        }
+
+        public bool Inspect(BeatInspectTarget target)
+        {
+            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles ");
+
+            bool bInspect = false;
+            BeatInspectTarget.Item targetItem = target.GetItem(BeatInspectTarget.item_type.TerminalExeFiles);
+            BeatSysInfo_Process process = BeatMonitor.hBeatMonitor.beatSysInfo.siProcess;
+
+
+            foreach (var targetEntry in targetItem.entryList)
+            {
+                System.Threading.Thread.Sleep(1);
+
+                List<BeatSysInfoItem.Process> matchProcessList = new List<BeatSysInfoItem.Process> ();
+
+                List<BeatSysInfoItem.Process> processList = process.FindProcess_FileName(targetEntry.value);
+                if (processList.Count>0)
+                {
+                    //예외처리 추가
+                    for (int i = 0; i < processList.Count; i++ )
+                    {
+                        bool bException = false;
+                        foreach (var exceptionEntry in targetItem.exceptionsList)
+                        {
+                            string sException = exceptionEntry.value;
+                            if(StringCommon.ContainCheck(processList[i].fileName, sException)==true)
+                            {
+                                bException = true;
+                                break;
+                            }
+                        }
+
+                        if(bException==false)
+                        {
+                            matchProcessList.Add(processList[i]);
+                        }
+                    }
+
+
+                    for (int i = 0; i < matchProcessList.Count; i++)
+                    {
+
+                        if (targetEntry.bKillProcess == true)
+                        {
+                            process.KillProcess(matchProcessList[i].processId);
+                        }
+
+                        BeatMonitorNoti.detectedNoti notiData = new BeatMonitorNoti.detectedNoti ();
+                        notiData.value = targetEntry.value;
+                        notiData.description = targetEntry.description;
+                        notiData.message = targetEntry.message;
+                        notiData.emessage = targetEntry.emessage;
+                        notiData.bReportToServer = targetEntry.bReportToServer;
+                        notiData.bStopPlaying = targetEntry.bStopPlaying;
+                        notiData.bKillProcess = targetEntry.bKillProcess;
+                        notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                        notiData.allowPlay = targetEntry.allowPlay;
+                        notiData.process_id = matchProcessList[i].processId.ToString();
+                        notiData.process_name = matchProcessList[i].name;
+                        notiData.netryName = BeatInspectTarget.item_type.Properties.ToString();
+                        BeatMonitorNoti.Noti_Monitor(ref notiData);
+                    }
+
+                    bInspect = true;
+
+                    break;
+                }
+            }
+
+            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles end ");
+            return bInspect;
+        }
+    }
+}

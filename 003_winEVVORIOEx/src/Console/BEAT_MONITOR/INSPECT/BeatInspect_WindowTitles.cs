@@ -1,0 +1,119 @@
+using System;
+using winEVVORIOEx.LIB;
+using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO;
+using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
+using winEVVORIOEx.LIB.LOG;
+
+namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
+{
+    ///<summary>
+    ///창 제목으로 검사
+    ///</summary>
+    class BeatInspect_WindowTitles
+    {
+        ///<summary>
+        ///생성자
+        ///</summary>
+        public BeatInspect_WindowTitles()
+        {
+
+        }
+        ///<summary>
+        ///로드
+        ///</summary>
+        public void Load()
+        {
+
+        }
+
+        public bool Inspect(BeatInspectTarget target)
+        {
+            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles ");
+
+            bool bInspect = false;
+
+            try
+            {
+                BeatSysinfo_Windows windows = BeatMonitor.hBeatMonitor.beatSysInfo.siWindow;
+                BeatSysInfo_Process process = BeatMonitor.hBeatMonitor.beatSysInfo.siProcess;
+                BeatInspectTarget.Item targetItem = target.GetItem(BeatInspectTarget.item_type.WindowTitles);
+
+                if (targetItem != null)
+                {
+                    foreach (BeatInspectTarget.Entry targetEntry in targetItem.entryList)
+                    {
+                        for (int i = 0; i < windows.windowsRoot.childList.Count; i++)
+                        {
+                            BeatSysInfoItem.Windows tmpWindowItem = windows.windowsRoot.childList[i];
+
+                            ///찾기
+                            bInspect = StringCommon.ContainCheck(tmpWindowItem.titleName, targetEntry.value);
+
+                            ///찾았으면 처리
+                            if (bInspect == true)
+                            {
+                                //예외 처리
+                                bool bExcption = false;
+                                foreach (BeatInspectTarget.Exceptions exceptionEntry in targetItem.exceptionsList)
+                                {
+                                    string sException = exceptionEntry.value;
+                                    if (StringCommon.ContainCheck(tmpWindowItem.titleName, sException) == true)
+                                    {
+                                        bExcption = true;
+                                        break;
+                                    }
+                                }
+
+                                ///예외처리자이면 계속
+                                if (bExcption == true)
+                                {
+                                    bInspect = false;
+                                }
+                                else
+                                {
+                                    if (targetEntry.bKillProcess == true)
+                                    {
+                                        process.KillProcess(tmpWindowItem.processId);
+                                    }
+
+
+                                    BeatMonitorNoti.detectedNoti notiData = new BeatMonitorNoti.detectedNoti ();
+                                    notiData.value = targetEntry.value;
+                                    notiData.description = targetEntry.description;
+                                    notiData.message = targetEntry.message;
+                                    notiData.emessage = targetEntry.emessage;
+                                    notiData.bReportToServer = targetEntry.bReportToServer;
+                                    notiData.bStopPlaying = targetEntry.bStopPlaying;
+                                    notiData.bKillProcess = targetEntry.bKillProcess;
+                                    notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                                    notiData.allowPlay = targetEntry.allowPlay;
+                                    notiData.netryName = BeatInspectTarget.item_type.WindowTitles.ToString();
+                                    notiData.process_id = tmpWindowItem.processId.ToString();
+                                    notiData.process_name = tmpWindowItem.titleName;
+                                    BeatMonitorNoti.Noti_Monitor(ref notiData);
+
+
+                                    break;
+                                }
+                            }
+                        }
+
+                        if (bInspect == true)
+                        {
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (ArgumentNullException)
+            {
+            }
+            catch (Exception)
+            {
+            }
+
+            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles end ");
+            return bInspect;
+        }
+    }
+}

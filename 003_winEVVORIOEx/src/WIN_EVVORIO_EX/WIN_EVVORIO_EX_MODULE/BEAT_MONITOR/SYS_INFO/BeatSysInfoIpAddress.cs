@@ -1,0 +1,13 @@
+using System.Management;
+using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO.BeatSysInfoItem;
+
+namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
+{
+    class BeatSysInfo_IpAddresss
+    {
+
+        public BeatSysInfo_IpAddresss()
+        {
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.ServiceProcess;
+using System.Windows.Forms;
+
+
+
+namespace winEVVORIOEx.WIN_EVVORIO_EX
+{
+    class BeatServiceAgent
+    {
+        
+
+        public BeatServiceAgent()
+        {
+
+        }
+
+        public static void ServiceSetup()
+        {
+            string sCurDir = System.Windows.Forms.Application.StartupPath;
+            string sExeFile = "";
+
+            int pos = sCurDir.LastIndexOf(@"\");
+            if (pos >= 0)
+            {
+                sExeFile = sCurDir.Substring(0, pos);
+            }
+            sExeFile = sExeFile + @"\BeatServiceEx.exe";
+
+            ProcessStartInfo psi = new ProcessStartInfo();
+
+            psi.FileName = sExeFile;
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.WindowStyle = ProcessWindowStyle.Normal;
+            psi.CreateNoWindow = true;
+            psi.Arguments = "-i";
+
+            try
+            {
+                Process proc = Process.Start(psi);
+
+                proc.WaitForExit();
+            }
+            catch (Exception ex)
+            {
+
+            }
+        }
+        public static void ServiceStart()
+        {
+            try
+            {
+                ServiceController service = new ServiceController("BeatServiceEx");
+                if (service != null)
+                    if (service.Status != ServiceControllerStatus.Running)
+                    {
+                        service.Start();
+                    }
+            }
+            catch (Exception ex)
+            {
+
+            }
+        }
+    }
+}
