@@ -22,7 +22,7 @@ namespace BeatPlayerEx
             for (int i = 0; i < args.Length; i++)
             {
                 sOption += args[i];
-                if (i < args.Length ) 
+                if (i < args.Length - 1) 
                 {
                     sOption += " ";
                 }

@@ -2,7 +2,7 @@ using BeatPlayerEx.BEAT_CRYPTO;
 using System;
 using System.IO;
 
-namespace BeatPlayerEx.BEAT_MEDIA
+namespace BeatPlayerEx.BEAT_CRYPTO
 {
     class BeatDrmFile
     {

@@ -12,7 +12,6 @@ using winEVVORIOEx.LIB;
 using winEVVORIOEx.LIB.LOG;
 using System.ComponentModel;
 using System.Management;
-using winEVVORIOEx.LIB.CONSOLE;
 
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 {

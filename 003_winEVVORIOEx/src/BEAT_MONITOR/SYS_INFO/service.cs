@@ -2,7 +2,6 @@ using System;
 using System.ServiceProcess;
 using winEVVORIOEx.LIB;
 using winEVVORIOEx.LIB.LOG;
-using winEVVORIOEx.LIB.CONSOLE;
 
 
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO

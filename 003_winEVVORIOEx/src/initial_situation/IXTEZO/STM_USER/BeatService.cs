@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using winEVVORIOEx.LIB;
 using winEVVORIOEx.IXTEZO.STM_SERVICE;
-using winEVVORIOEx.CLSMonitor;
 using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
 using Newtonsoft.Json.Linq;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD;
@@ -34,7 +33,7 @@ namespace winEVVORIOEx.IXTEZO.STM_USER
 
         public void CreateService()
         {
-
+            BeatServiceSection.hBeatServiceSection.Create();
         }
 
         public void timer_UserPingElapsed(object sender, ElapsedEventArgs e)
@@ -290,6 +289,7 @@ namespace winEVVORIOEx.IXTEZO.STM_USER
         }
         public void cmd_bookmark(ref JObject jObject, ref WSServerMessageData msgData)
         {
+            BeatCmd.hBeatCmd.BookMark(msgData.wsid, ref jObject);
         }
         public void cmd_studydata(ref JObject jObject, ref WSServerMessageData msgData)
         {

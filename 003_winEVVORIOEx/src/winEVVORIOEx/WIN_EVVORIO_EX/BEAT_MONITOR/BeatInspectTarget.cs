@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using winEVVORIOEx.LIB;
-using winEVVORIOEx.LIB.API;
-using winEVVORIOEx.LIB.xml;
 
-using winEVVORIOEx.API.WOW64.Enum.Process;
-using winEVVORIOEx.API.WOW64;
 using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
 using winEVVORIOEx.LIB.LOG;
 using System.Net;

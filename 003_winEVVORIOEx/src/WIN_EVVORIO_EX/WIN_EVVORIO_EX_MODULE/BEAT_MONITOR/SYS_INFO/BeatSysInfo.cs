@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO.BeatSysInfoItem;
 using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
 
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
-using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO.BeatSysInfoItem;
 
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 {

@@ -1,5 +1,4 @@
 using System.Management;
-using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO.BeatSysInfoItem;
 
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 {

@@ -1,17 +1,12 @@
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD;
-using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD_BEAT;
 using System.Collections.Generic;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR;
 using winEVVORIOEx.IXTEZO.BEAT_PROTOCOL;
-using winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.MEDIA;
-using winEVVORIOEx.CLSEvvorio.PRXSTREAMING;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Threading;
 using winEVVORIOEx.IXTEZO.STM_USER;
-using winEVVORIOEx.CLSBEAT.EDUCAST;
 using winEVVORIOEx.IXTEZO;
-using winEVVORIOEx.CLSEvvorio.CLIENT;
 using System.Xml.Linq;
 using System.Text;
 using System.Data;
@@ -45,6 +40,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
         public Dictionary<string, BeatCmd_PlayStart> playStartDic = new Dictionary<string, BeatCmd_PlayStart>();
         public Dictionary<string, BeatCmd_PlayPause> playPauseDic = new Dictionary<string, BeatCmd_PlayPause>();
         public Dictionary<string, BeatCmd_PlayEnd> playEndDic = new Dictionary<string, BeatCmd_PlayEnd>();
+        public Dictionary<string, BeatCmd_BookMark> bookMarkDic = new Dictionary<string, BeatCmd_BookMark>();
         
 
         public void Alive(string wsid, ref JObject jObject)
@@ -132,6 +128,17 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
             playEndDic.Add(beatCmd.objKey, beatCmd);
+            beatCmd.Start();
+        }
+
+        public void BookMark(string wsid, ref JObject jObject)
+        {
+            nObjKey++;
+            BeatCmd_BookMark beatCmd = new BeatCmd_BookMark();
+            beatCmd.objKey = nObjKey.ToString();
+            beatCmd.wsid = wsid;
+            beatCmd.jsonCmd = new JObject(jObject);
+            bookMarkDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 
 using System.Web;
 
-using winEVVORIOEx.DATA_STRUCT;
 using winEVVORIOEx;
 
 using winEVVORIOEx.WIN_EVVORIO_EX;
@@ -14,7 +13,7 @@ using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL;
 
 using winEVVORIOEx.IXTEZO.STM_RESET;
 
-using static winEVVORIOEx.CRYPT.BeatCrypto;
+using static winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BeatCrypto;
 
 namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
 {

@@ -8,17 +8,16 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Windows.Forms;
 
-using winEVVORIOEx.DATA_STRUCT;
 using winEVVORIOEx;
 
-using winEVVORIOEx.CRYPT;
+using winEVVORIOEx.IXTEZO.BEAT_PROTOCOL;
 
 using winEVVORIOEx.WIN_EVVORIO_EX;
 using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL;
 
 using winEVVORIOEx.IXTEZO.STM_RESET;
-using static winEVVORIOEx.CRYPT.BeatCrypto;
+using static winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BeatCrypto;
 
 namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
 {

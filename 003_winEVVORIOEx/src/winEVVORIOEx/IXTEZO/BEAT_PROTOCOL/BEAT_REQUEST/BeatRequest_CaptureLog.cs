@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using System.Web;
 
-using winEVVORIOEx.DATA_STRUCT;
 using winEVVORIOEx;
 
 

@@ -10,9 +10,8 @@ using System.Windows.Forms;
 using System.Web;
 
 
-using winEVVORIOEx.DATA_STRUCT;
 using winEVVORIOEx;
-using winEVVORIOEx.CRYPT;
+using winEVVORIOEx.IXTEZO.BEAT_PROTOCOL;
 
 using winEVVORIOEx.WIN_EVVORIO_EX;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL;
@@ -20,7 +19,7 @@ using winEVVORIOEx.WIN_EVVORIO_EX.LOG;
 
 using winEVVORIOEx.IXTEZO.STM_RESET;
 
-using static winEVVORIOEx.CRYPT.BeatCrypto;
+using static winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BeatCrypto;
 namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
 {
     class BeatRequest_CourseInfo

@@ -8,7 +8,6 @@ using System.Web;
 
 using System.Windows.Forms;
 
-using winEVVORIOEx.DATA_STRUCT;
 using winEVVORIOEx;
 
 using winEVVORIOEx.WIN_EVVORIO_EX;
@@ -17,7 +16,7 @@ using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL;
 
 using winEVVORIOEx.IXTEZO.STM_RESET;
 
-using static winEVVORIOEx.CRYPT.BeatCrypto;
+using static winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BeatCrypto;
 
 namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.Request_Packet
 {
