@@ -1,6 +1,6 @@
-// Stand-in for BeatDownloader.exe (another program of the suite, started by BeatPlayerEx for a
-// beatplayer:// link) and, copied as stubs/bin/chrome.exe, for the browser that BeatPlayerEx opens.
-// It only records the arguments it got in <its own path>.args, one line a run, then exits.
+// Stand-in for BeatDownloader.exe, another program of the suite that BeatPlayerEx starts for a
+// beatplayer:// link: it only records the arguments it got in BeatDownloader.exe.args beside
+// itself, one line a run, then exits.
 using System;
 using System.IO;
 
@@ -8,6 +8,7 @@ static class Program
 {
     static void Main(string[] args)
     {
-        File.AppendAllText(typeof(Program).Assembly.Location + ".args", string.Join(" ", args) + "\n");
+        // its caller may name it with Windows separators
+        File.AppendAllText(typeof(Program).Assembly.Location.Replace('\\', '/') + ".args", string.Join(" ", args) + "\n");
     }
 }

@@ -59,7 +59,7 @@ namespace BeatPlayerEx
                 {
                     BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, sOption);
                     int     nFindPos = sOption.IndexOf(":");
-                    string  strLable = sOption.Substring(0, nFindPos);
+                    string  strLable = sOption.Substring(0, Math.Max(nFindPos, 0));
 
                     if (strLable == "beatplayer")
                     {
