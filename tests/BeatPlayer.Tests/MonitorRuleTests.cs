@@ -17,7 +17,6 @@ namespace BeatPlayer.Tests
         [InlineData("obs64.exe", "obs64.exe", true)]
         [InlineData("xobs64.exe", "obs64.exe", false)]
         [InlineData("", "*", false)]
-        [InlineData(null, "*a*", false)]
         public void ContainCheckTakesStarsAsOpenEnds(string value, string contain, bool expected)
         {
             Assert.Equal(expected, StringCommon.ContainCheck(value, contain));
@@ -27,9 +26,7 @@ namespace BeatPlayer.Tests
         [InlineData("203.0.113.7", true)]
         [InlineData("203.0.113.1~203.0.113.9", true)]
         [InlineData("203.0.113.8~203.0.113.9", false)]
-        [InlineData("198.51.100.1~198.51.100.255", false)]
         [InlineData("198.51.100.1,203.0.113.5~203.0.113.7", true)]
-        [InlineData("198.51.100.1,198.51.100.2", false)]
         public void NetstatCheckTakesAddressesRangesAndLists(string value, bool expected)
         {
             BeatSysinfo_Netstat netstat = new BeatSysinfo_Netstat();

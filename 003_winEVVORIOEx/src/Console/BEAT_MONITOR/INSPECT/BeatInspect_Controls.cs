@@ -48,7 +48,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                             {
                                 ///찾기, 예외처리자이면 계속
                                 if (StringCommon.ContainCheck(tmpControlItem.titleName, targetEntry.value) == false ||
-                                    BeatInspect_Noti.IsException(targetItem, tmpControlItem.titleName) == true)
+                                    target.ExceptionsCheck(tmpControlItem.titleName, BeatInspectTarget.item_type.Controls) == true)
                                 {
                                     continue;
                                 }

@@ -1,5 +1,3 @@
-using winEVVORIOEx.LIB;
-
 namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 {
     ///<summary>
@@ -23,21 +21,6 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             notiData.process_id = processId;
             notiData.process_name = processName;
             BeatMonitorNoti.Noti_Monitor(ref notiData);
-        }
-
-        ///<summary>
-        ///예외 항목에 해당하는지 검사
-        ///</summary>
-        public static bool IsException(BeatInspectTarget.Item targetItem, string value)
-        {
-            foreach (BeatInspectTarget.Exceptions exceptionEntry in targetItem.exceptionsList)
-            {
-                if (StringCommon.ContainCheck(value, exceptionEntry.value) == true)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                             for (int i = 0; i < processList.Count; i++)
                             {
                                 ///예외처리자이면 계속
-                                if (BeatInspect_Noti.IsException(targetItem, processList[i].fileName) == true)
+                                if (target.ExceptionsCheck(processList[i].fileName, BeatInspectTarget.item_type.ExeFiles) == true)
                                 {
                                     continue;
                                 }
