@@ -41,9 +41,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             BeatLog.hBeatLog.Create();
             BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit");
 
-            BeatMonitor.hBeatMonitor.Load();
-
             BeatMonitorConfig.hBeatMonitorConfig.bMonitorTest = true;
+
+            BeatMonitor.hBeatMonitor.Load();
             
 
             try
