@@ -99,14 +99,14 @@ static class Program
         }
         if (name == "report.php")
         {
-            Record(name, body);
+            Record(name, WebUtility.UrlDecode(body));
             return "";
         }
 
         string packet = contentType.StartsWith("multipart/form-data") ? MultipartField(body, "p") : FormField(body, "p");
         if (name == "setup_mobile.php")
         {
-            packet = Crypto.AESDecrypt128(beatCryptKey, packet.Trim('\0'));
+            packet = Crypto.AESDecrypt128(beatCryptKey, packet);
         }
         JObject request = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(packet)));
         Record(name, request.ToString(Formatting.None));
@@ -199,7 +199,7 @@ static class Program
         {
             if (pair.StartsWith(field + "="))
             {
-                return pair.Substring(field.Length + 1);
+                return WebUtility.UrlDecode(pair.Substring(field.Length + 1));
             }
         }
         return "";

@@ -136,6 +136,14 @@ namespace BeatPlayer.Tests
                 var playend = page.Call("playend", "res.beatcommand.playend", "played_time", "10", "played_rate", "1", "movieLastTime", "42");
                 Assert.Equal("1", (string)playend["result"]);
                 Assert.Equal("update does not run", (string)playend["sys_errormsg"]);
+
+                // a play command without its times is answered, and the agent goes on
+                foreach (string name in new[] { "playstart", "playpause", "playend" })
+                {
+                    var missing = page.Call(name, "res.beatcommand." + name, "played_rate", "1");
+                    Assert.Equal("2029", (string)missing["errorcode"]);
+                }
+                Assert.Equal("0", (string)page.Call("alive", "res.beatcommand.alive")["errorcode"]);
             }
         }
     }

@@ -1,4 +1,5 @@
 using winEVVORIOEx.LIB;
+using winEVVORIOEx.LIB.LOG;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR;
 using winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO;
 using Xunit;
@@ -66,6 +67,33 @@ namespace BeatPlayer.Tests
             Assert.True(gameBar.bKillProcess && gameBar.bReportToServer && !gameBar.bStopPlaying);
             Assert.NotNull(exeFiles.entryList.Find(e => e.value == "bdcam"));
             Assert.NotNull(target.GetItem(BeatInspectTarget.item_type.WindowTitles).entryList.Find(e => e.value == "Bandicam*"));
+        }
+
+        [Fact]
+        public void LoadXmlTakesAListWithSectionsMissing()
+        {
+            // no Common, no ExeFiles
+            BeatInspectTarget titlesOnly = new BeatInspectTarget();
+            titlesOnly.LoadXML("<WardenList creatDate='2026-12-10 10:00'><WindowTitles/></WardenList>");
+            Assert.NotNull(titlesOnly.GetItem(BeatInspectTarget.item_type.WindowTitles).entryList.Find(e => e.value == "Bandicam*"));
+            Assert.True(titlesOnly.ExceptionsCheck("winEVVORIOEx.exe", BeatInspectTarget.item_type.WindowTitles));
+
+            // Common, but not the other sections that it is copied to
+            BeatInspectTarget commonAndExeFiles = new BeatInspectTarget();
+            commonAndExeFiles.LoadXML("<WardenList creatDate='2026-12-10 10:00'><Common><Entry value='common.exe'/></Common><ExeFiles/></WardenList>");
+            BeatInspectTarget.Item exeFiles = commonAndExeFiles.GetItem(BeatInspectTarget.item_type.ExeFiles);
+            Assert.NotNull(exeFiles.entryList.Find(e => e.value == "common.exe"));
+            Assert.NotNull(exeFiles.entryList.Find(e => e.value == "GameBar.exe"));
+        }
+
+        [Fact]
+        public void LogDeleteEndsTheWaitingLogThread()
+        {
+            QGeneralLog log = new QGeneralLog();
+            log.Create();
+            System.Threading.Thread delete = new System.Threading.Thread(log.Delete);
+            delete.Start();
+            Assert.True(delete.Join(5000));
         }
     }
 }

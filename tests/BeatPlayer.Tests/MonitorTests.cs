@@ -11,7 +11,9 @@ namespace BeatPlayer.Tests
     // the capture-tool watch of mono winEVVORIOEx.exe, after beatporotocol and in its -test mode
     public class MonitorTests
     {
+        // the first entry finds only programs that the exceptions spare: the watch goes on to the next
         const string CaptureList = "<ExeFiles killProcess='yes' stopPlaying='yes' reportToServer='yes'>" +
+            "<Entry value='sparedbeat*' description='spared tool' message='close it'/>" +
             "<Entry value='*beatcap.exe' description='capture tool' message='close it'/>" +
             "<Exceptions><Exception value='spared*'/></Exceptions></ExeFiles>";
 
@@ -19,10 +21,13 @@ namespace BeatPlayer.Tests
         public void WatchKillsStopsPlayAndReportsAListedProgram()
         {
             string dir = Run.TempDir();
-            using (Agent agent = new Agent(WardenList.Of(CaptureList)))
+            using (Agent agent = new Agent(WardenList.Of(CaptureList, "<TerminalExeFiles killProcess='yes'><Entry value='sparedterm*'/>" +
+                "<Entry value='*termcap.exe'/><Exceptions><Exception value='spared*'/></Exceptions></TerminalExeFiles>")))
             using (Page page = agent.Open())
             using (Process capture = Run.StartNamed(dir, "beatcap.exe"))
             using (Process spared = Run.StartNamed(dir, "sparedbeatcap.exe"))
+            using (Process terminal = Run.StartNamed(dir, "termcap.exe"))
+            using (Process sparedTerminal = Run.StartNamed(dir, "sparedtermcap.exe"))
             {
                 page.Install();
                 page.Beatporotocol();
@@ -32,8 +37,11 @@ namespace BeatPlayer.Tests
                 Assert.Equal("capture tool", (string)noti["description"]);
                 Assert.True(capture.WaitForExit(10000));
                 Assert.True(Run.Until(() => agent.Record.Contains("report.php member_id=user1&lookout_process_id=" + capture.Id + "&lookout_process_name=*beatcap.exe&")));
+                Assert.True(terminal.WaitForExit(10000));
                 Assert.False(spared.HasExited);
+                Assert.False(sparedTerminal.HasExited);
                 spared.Kill();
+                sparedTerminal.Kill();
             }
         }
 

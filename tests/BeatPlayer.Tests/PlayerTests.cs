@@ -73,7 +73,7 @@ namespace BeatPlayer.Tests
         // opens a DRM file and answers the b= parameter that chrome.exe got, decoded
         string OpenDrm()
         {
-            string drm = MakeDrm("beatplayer://127.0.0.1:" + site.port + "/?s=site1&u=user1&c=course1&sid=sale1&p=pay1&l=lecture1&t=t1&e=extra1,2", content);
+            string drm = MakeDrm("beatplayer://127.0.0.1:" + site.port + "/?s=site1&u=user1&c=course1&sid=sale1&p=pay1&l=lecture1&t=t1~~~~~&e=extra1,2", content);
             using (Run player = Player(drm))
             {
                 Assert.True(player.process.WaitForExit(30000));
@@ -83,7 +83,8 @@ namespace BeatPlayer.Tests
             string url = "https://127.0.0.1:" + site.port + "/beatplayer/html5player/local_player.html?b=";
             Assert.StartsWith(url, args);
             Assert.EndsWith(" --new-window\n", args);
-            return Encoding.UTF8.GetString(Convert.FromBase64String(args.Substring(url.Length, args.Length - url.Length - " --new-window\n".Length)));
+            // the page reads b= as a query value: URL-decoded, then base64
+            return Encoding.UTF8.GetString(Convert.FromBase64String(WebUtility.UrlDecode(args.Substring(url.Length, args.Length - url.Length - " --new-window\n".Length))));
         }
 
         [Fact]
@@ -101,7 +102,7 @@ namespace BeatPlayer.Tests
         public void DrmFileOpensTheLocalPlayerWithItsParameters()
         {
             string parameters = OpenDrm();
-            Assert.StartsWith("beatplayer://127.0.0.1:" + site.port + "?s=site1&u=user1&c=course1&sid=sale1&p=pay1&l=lecture1&t=t1&e=extra1&lmf=http://127.0.0.1:12180/", parameters);
+            Assert.StartsWith("beatplayer://127.0.0.1:" + site.port + "?s=site1&u=user1&c=course1&sid=sale1&p=pay1&l=lecture1&t=t1~~~~~&e=extra1&lmf=http://127.0.0.1:12180/", parameters);
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace BeatPlayerEx
                     proc.StartInfo.FileName = Application.ExecutablePath;
                     proc.StartInfo.WorkingDirectory = Application.StartupPath;
                     proc.StartInfo.Verb = "runas";
-                    proc.StartInfo.Arguments = args[0];
+                    proc.StartInfo.Arguments = "\"" + sOption + "\"";
                     Process.Start(proc.StartInfo);
                 }
                 catch (Exception ex)

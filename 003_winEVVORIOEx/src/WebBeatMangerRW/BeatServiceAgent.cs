@@ -41,6 +41,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             {
                 Process proc = Process.Start(psi);
 
+                proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
             }
             catch (Exception ex)

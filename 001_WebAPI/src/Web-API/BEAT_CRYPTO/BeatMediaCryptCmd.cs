@@ -41,17 +41,15 @@ namespace BeatMediaStreamServer.BEAT_CRYPTO
             try
             {
                 var p = Process.Start(psi);
-                p.WaitForExit();
                 while (!p.StandardOutput.EndOfStream)
                 {
                     int bufSize = 4096;
                     char[] rcvData = new char[bufSize];
                     int readSize = p.StandardOutput.Read(rcvData, 0, bufSize);
 
-                    this.dnData = new string(rcvData);
-                    if (readSize > 0)
-                        this.dnData = this.dnData.Substring(0, readSize);
+                    this.dnData += new string(rcvData, 0, readSize);
                 }
+                p.WaitForExit();
 
                 retVal = true;
             }

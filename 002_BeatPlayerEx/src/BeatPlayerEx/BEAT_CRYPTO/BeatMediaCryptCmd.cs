@@ -50,22 +50,16 @@ namespace BeatPlayerEx.BEAT_CRYPTO
             {
                 Process pi = Process.Start(proc);
 
-                pi.WaitForExit();
-                 
-
                 while (!pi.StandardOutput.EndOfStream)
                 {
                     const int readSize = 4096;
 
                     char[] c = new char[readSize]; 
                     int rSize = pi.StandardOutput.Read(c, 0, readSize);
-                    dnData = new string(c);
-
-                    if (rSize > 0)
-                    {
-                        dnData = dnData.Substring(0, rSize);
-                    }
+                    dnData += new string(c, 0, rSize);
                 }
+
+                pi.WaitForExit();
 
                 ret = true;
 

@@ -125,10 +125,13 @@ namespace BeatPlayerEx.BEAT_MEDIA
             strCmd = strCmd.Replace("beatplayer://", "");
             
             BeatLocalMediaParams beatLocalMediaParams = new BeatLocalMediaParams();
-            beatLocalMediaParams.Load(mediaFilePath, metaData);
+            if (beatLocalMediaParams.Load(mediaFilePath, metaData) == false)
+            {
+                return ret;
+            }
 
 
-            string url = beatLocalPlayerDomain + "?b=" + beatLocalMediaParams.beatMediaParams;
+            string url = beatLocalPlayerDomain + "?b=" + HttpUtility.UrlEncode(beatLocalMediaParams.beatMediaParams);
  
             System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("chrome.exe");
             psi.Arguments = "\"" + url.Replace("\"", "%22") + "\" --new-window";

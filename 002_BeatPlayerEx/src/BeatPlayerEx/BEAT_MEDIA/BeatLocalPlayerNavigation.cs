@@ -54,6 +54,10 @@ namespace BeatPlayerEx.BEAT_MEDIA
                 MessageBox.Show("I can't even get to the player page");
                 BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadLocalPlayerInfo");
             }
+            else
+            {
+                ret = true;
+            }
 
 
             BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatLocalPlayerNavigation Load end");
@@ -156,7 +160,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
                 return;
             }
 
-            string url = beatLocalPlayerUrl + "?b=" + beatMediaParams;
+            string url = beatLocalPlayerUrl + "?b=" + System.Web.HttpUtility.UrlEncode(beatMediaParams);
 
             System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("chrome.exe");
             psi.Arguments = "\"" + url.Replace("\"", "%22") + "\" --new-window";

@@ -19,8 +19,9 @@ namespace LIB
 
         public void End()
         {            
+            Monitor.Enter(qLocker);
             bEnd = true;
-            readDone.Reset();
+            readDone.Set();
             Monitor.Exit(qLocker);
 
         }

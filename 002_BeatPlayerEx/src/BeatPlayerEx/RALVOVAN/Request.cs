@@ -87,11 +87,12 @@ namespace RALVOVAN
             }
             catch (WebException e)
             {
-
+                sResultCode = e.Status.ToString();
+                sResult = e.Message;
             }
             catch(Exception e)
             {
-
+                sResult = e.Message;
             }
 
 
@@ -144,9 +145,12 @@ namespace RALVOVAN
             }
             catch (WebException e)
             {
+                sResultCode = e.Status.ToString();
+                sResult = e.Message;
             }
             catch (Exception e)
             {
+                sResult = e.Message;
             }
 
             stopWatch.Stop();
@@ -172,7 +176,7 @@ namespace RALVOVAN
                 for (int i = 0; i < parameters.Count; i++)
                 {
 
-                    strPost += parameters.Keys.ToList()[i] +"="+ parameters.Values.ToList()[i];
+                    strPost += parameters.Keys.ToList()[i] +"="+ WebUtility.UrlEncode(parameters.Values.ToList()[i]?.ToString());
                     if (i < parameters.Count - 1)
                     { 
                         strPost += "&";
@@ -229,6 +233,7 @@ namespace RALVOVAN
                         exSr = null;
                     }
                     exRespStrm = null;
+                    exResponse.Close();
                 }
             }
             catch (Exception e)
@@ -356,6 +361,7 @@ namespace RALVOVAN
                         exSr = null;
                     }
                     exRespStrm = null;
+                    exResponse.Close();
                 }             
             }
             catch(Exception e)

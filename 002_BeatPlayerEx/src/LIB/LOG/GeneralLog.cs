@@ -56,7 +56,7 @@ namespace LIB.LOG
                 {
                     using (StreamWriter logFileStreamWriter = new StreamWriter(strSaveFile))
                     {
-                        string strLog = "[" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "]" + "[" + name + "][" + eType + "] " + str;
+                        string strLog = "[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + "[" + name + "][" + eType + "] " + str;
                         logFileStreamWriter.WriteLine(strLog);
                         logFileStreamWriter.Close();                   
                     }
@@ -66,7 +66,7 @@ namespace LIB.LOG
                
                     using (StreamWriter logFileStreamWriter = File.AppendText(strSaveFile))
                     {
-                        string strLog = "[" + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "]" +"["+ name +"]["+ eType + "] " + str;
+                        string strLog = "[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" +"["+ name +"]["+ eType + "] " + str;
                         logFileStreamWriter.WriteLine(strLog);
                         logFileStreamWriter.Close();
                     }

@@ -275,6 +275,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             }
             catch (Exception ex)
             {
+                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process FindProcess_FileName : " + targetValue + " " + ex.Message);
             }
 
             indexEvent.Set();
@@ -617,6 +618,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                 processDic.Remove(delIndex[i]);
             }
 
+            foreach (Process theprocess in procs)
+            {
+                theprocess.Dispose();
+            }
+
             autoEvent.Set();
         }
 
@@ -652,7 +658,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             }
             catch (ArgumentException ex)
             {
-                throw ex;
+                Console.WriteLine(ex.Message);
             }
 
             if (moc != null)

@@ -32,8 +32,9 @@ namespace winEVVORIOEx.LIB
                 {
                     int size = 4096;
                     char[] cs = new char[size];
-                    len += p.StandardOutput.Read(cs, 0, size);
-                    data += new string(cs);
+                    int nRead = p.StandardOutput.Read(cs, 0, size);
+                    len += nRead;
+                    data += new string(cs, 0, nRead);
                 }
 
                 if (data.Length > 0)
@@ -89,8 +90,9 @@ namespace winEVVORIOEx.LIB
                 {
                     int size = 4096;
                     char[] cs = new char[size];
-                    len += p.StandardOutput.Read(cs, 0, size);
-                    data += new string(cs);
+                    int nRead = p.StandardOutput.Read(cs, 0, size);
+                    len += nRead;
+                    data += new string(cs, 0, nRead);
                 }
 
                 //isVM:0,IsRS:0,isIDM:0

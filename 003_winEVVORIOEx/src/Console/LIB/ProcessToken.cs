@@ -54,7 +54,7 @@ namespace winEVVORIOEx.LIB
                     new LUID_AND_ATTRIBUTES
                     {
                         LUID = luidPrivilegeLUID,
-                        Attributes = EnableDisable ? (uint)0x00000002 : (uint)0x00000004
+                        Attributes = EnableDisable ? (uint)0x00000002 : (uint)0x00000000
                     }
                    }
             };

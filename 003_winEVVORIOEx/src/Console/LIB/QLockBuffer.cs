@@ -14,8 +14,9 @@ namespace winEVVORIOEx.LIB
 
         public void End()
         {
+            Monitor.Enter(qLocker);
             bEnd = true;
-            readDone.Reset();
+            readDone.Set();
             Monitor.Exit(qLocker);
         }
 

@@ -55,7 +55,7 @@ namespace winEVVORIOEx.LIB.LOG
                     using (StreamWriter sw = new StreamWriter(path1) )
                     {
                         //로그데이터 생성
-                        string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;
+                        string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;
                         sw.WriteLine(text);
                         sw.Close();
                     }
@@ -68,7 +68,7 @@ namespace winEVVORIOEx.LIB.LOG
                     using (StreamWriter sw = File.AppendText(path1))
                     {
                         //로그데이터 생성
-                        string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;
+                        string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;
                         sw.WriteLine(text);
                         sw.Close();
                     }
@@ -196,6 +196,7 @@ namespace winEVVORIOEx.LIB.LOG
             if( bStop == false )
             {
                 bStop = true;
+                qLogBuffer.End();
                 autoEnd.WaitOne();
             }
             qlogCallList.Clear();

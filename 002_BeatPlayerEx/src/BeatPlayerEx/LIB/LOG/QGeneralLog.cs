@@ -120,6 +120,7 @@ namespace LIB.LOG
             if (bStop == false)
             {
                 bStop = true;
+                qLogBuffer.End();
                 autoEnd.WaitOne();
             }
             qlogCallList.Clear();

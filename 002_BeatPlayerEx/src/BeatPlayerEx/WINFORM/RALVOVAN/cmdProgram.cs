@@ -29,7 +29,7 @@ namespace BeatPlayerEx.RALVOVAN
                 while (true)
                 {
                     string command = Console.ReadLine();
-                    if ("exit".Equals(command.Trim(), StringComparison.OrdinalIgnoreCase))
+                    if (command == null || "exit".Equals(command.Trim(), StringComparison.OrdinalIgnoreCase))
                         break;
 
                     try
@@ -44,6 +44,8 @@ namespace BeatPlayerEx.RALVOVAN
                             sw.Write(command + Environment.NewLine);
                         }
 
+                        // 표준출력은 따로 읽어서, 표준에러를 다 읽는 동안 출력 파이프가 차서 멈추지 않게 한다.
+                        System.Threading.Tasks.Task<string> coutTask = StandardOutput.ReadToEndAsync();
                         using (StreamReader sr = StandardError)
                         {
                             string cerr = StandardError.ReadToEnd();
@@ -54,7 +56,7 @@ namespace BeatPlayerEx.RALVOVAN
                         // 명령 성공시 출력 처리
                         using (StreamReader sr = StandardOutput)
                         {
-                            string cout = StandardOutput.ReadToEnd();
+                            string cout = coutTask.Result;
                             command += "\r\n";
                             Console.Write(cout.Substring(cout.IndexOf(command) + command.Length));
                             string wd = cout.Substring(cout.LastIndexOf("\r\n\r\n") + 4);

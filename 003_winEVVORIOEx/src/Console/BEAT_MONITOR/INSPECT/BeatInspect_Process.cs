@@ -60,11 +60,14 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                                 }
 
                                 BeatInspect_Noti.Noti_Entry(targetEntry, BeatInspectTarget.item_type.ExeFiles, processList[i].processId.ToString(), processList[i].name);
+
+                                bInspect = true;
                             }
 
-                            bInspect = true;
-
-                            break;
+                            if (bInspect == true)
+                            {
+                                break;
+                            }
                         }
                     }
                 }

@@ -91,9 +91,12 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         BeatMonitorNoti.Noti_Monitor(ref notiData);
                     }
 
-                    bInspect = true;
+                    if (matchProcessList.Count > 0)
+                    {
+                        bInspect = true;
 
-                    break;
+                        break;
+                    }
                 }
             }
 

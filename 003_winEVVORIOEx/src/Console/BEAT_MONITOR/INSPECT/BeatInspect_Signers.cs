@@ -89,9 +89,12 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                     }
 
 
-                    bInspect = true;
+                    if (matchProcessList.Count > 0)
+                    {
+                        bInspect = true;
 
-                    break;
+                        break;
+                    }
                 }
             }
 

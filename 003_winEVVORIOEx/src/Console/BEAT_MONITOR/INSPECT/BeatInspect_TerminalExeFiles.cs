@@ -85,13 +85,16 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         notiData.allowPlay = targetEntry.allowPlay;
                         notiData.process_id = matchProcessList[i].processId.ToString();
                         notiData.process_name = matchProcessList[i].name;
-                        notiData.netryName = BeatInspectTarget.item_type.Properties.ToString();
+                        notiData.netryName = BeatInspectTarget.item_type.TerminalExeFiles.ToString();
                         BeatMonitorNoti.Noti_Monitor(ref notiData);
                     }
 
-                    bInspect = true;
+                    if (matchProcessList.Count > 0)
+                    {
+                        bInspect = true;
 
-                    break;
+                        break;
+                    }
                 }
             }
 

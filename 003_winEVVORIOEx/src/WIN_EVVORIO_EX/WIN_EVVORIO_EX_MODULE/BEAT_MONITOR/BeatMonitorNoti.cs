@@ -54,6 +54,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             detectedInfo.bCheckKillProcess = detectedNoti.bCheckKillProcess;
             detectedInfo.bCaseSentensive = detectedNoti.bCaseSentensive;
             detectedInfo.allowPlay = detectedNoti.allowPlay;
+            detectedInfo.idx = detectedNoti.idx;
             detectedInfo.netryName = detectedNoti.netryName;
             detectedInfo.filePath = detectedNoti.filePath;
             detectedInfo.fileName = detectedNoti.fileName;

@@ -77,14 +77,14 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             try
             {
                 var proc = Process.Start(exe_Info);
-                proc.WaitForExit();
                 while (!proc.StandardOutput.EndOfStream)
                 {
                     int BUFFER_MAX = 4096;
                     char[] output = new char[BUFFER_MAX];
-                    proc.StandardOutput.Read(output, 0, BUFFER_MAX);
-                    enData = string.Concat(output);
+                    int nRead = proc.StandardOutput.Read(output, 0, BUFFER_MAX);
+                    enData += new string(output, 0, nRead);
                 }
+                proc.WaitForExit();
 
 
                 bRes = true;
@@ -120,14 +120,14 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             try
             {
                 var proc = Process.Start(exe_Info);
-                proc.WaitForExit();
                 while (!proc.StandardOutput.EndOfStream)
                 {
                     int BUFFER_MAX = 4096;
                     char[] output = new char[BUFFER_MAX];
-                    proc.StandardOutput.Read(output, 0, BUFFER_MAX);
-                    this.dnData = string.Concat(output);
+                    int nRead = proc.StandardOutput.Read(output, 0, BUFFER_MAX);
+                    this.dnData += new string(output, 0, nRead);
                 }
+                proc.WaitForExit();
 
                 bRes = true;
             }
@@ -172,14 +172,14 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             try
             {
                 var proc = Process.Start(exe_Info);
-                proc.WaitForExit();
                 while (!proc.StandardOutput.EndOfStream)
                 {
                     int BUFFER_MAX = 4096;
                     char[] output = new char[BUFFER_MAX];
-                    proc.StandardOutput.Read(output, 0, BUFFER_MAX);
-                    this.dnData = string.Concat(output);
+                    int nRead = proc.StandardOutput.Read(output, 0, BUFFER_MAX);
+                    this.dnData += new string(output, 0, nRead);
                 }
+                proc.WaitForExit();
                 bRes = true;
             }
             catch(Exception)
@@ -202,7 +202,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             string commandLine = "";
             commandLine = commandLine + "\"" + commandName + "\"";
             commandLine = commandLine + " ";
-            commandLine = commandLine + "\"" + saveForder + "\"";
+            commandLine = commandLine + "\"" + EscapeArgument(saveForder) + "\"";
             commandLine = commandLine + " ";
             commandLine = commandLine + "\"" + saveFileName + "\"";
 
@@ -216,18 +216,14 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             try
             {
                 var proc = Process.Start(exe_Info);
-                proc.WaitForExit();
                 while (!proc.StandardOutput.EndOfStream)
                 {
                     int BUFFER_MAX = 4096;
                     char[] output = new char[BUFFER_MAX];
                     int i = proc.StandardOutput.Read(output, 0, BUFFER_MAX);
-                    this.dnData = string.Concat(output);
-                    if(i > 0)
-                    {
-                        this.dnData = this.dnData.Substring(0,i);
-                    }
+                    this.dnData += new string(output, 0, i);
                 }
+                proc.WaitForExit();
                 bRes = true;
             }
             catch (Exception)

@@ -71,13 +71,14 @@ namespace winEVVORIOEx.IXTEZO.STM_RESET
                     bRes = true;
                 }
             }
-            catch (WebException)
+            catch (WebException ex)
             {
-
+                sResultCode = ex.Status.ToString();
+                sResult = ex.Message;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                sResult = ex.Message;
             }
 
             stopWatch.Stop();
@@ -125,13 +126,14 @@ namespace winEVVORIOEx.IXTEZO.STM_RESET
                     bRes = true;
                 }
             }
-            catch (WebException)
+            catch (WebException ex)
             {
-
+                sResultCode = ex.Status.ToString();
+                sResult = ex.Message;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                sResult = ex.Message;
             }
             stopWatch.Stop();
 
@@ -152,7 +154,7 @@ namespace winEVVORIOEx.IXTEZO.STM_RESET
                 string parameter = "";
                 for (int i = 0; i < parameters.Count; i++)
                 {
-                    parameter += parameters.Keys.ToList()[i] + "=" + parameters.Values.ToList()[i]?.ToString();
+                    parameter += parameters.Keys.ToList()[i] + "=" + WebUtility.UrlEncode(parameters.Values.ToList()[i]?.ToString());
                     if (i < parameters.Count - 1)
                     {
                         parameter += "&";
@@ -206,6 +208,7 @@ namespace winEVVORIOEx.IXTEZO.STM_RESET
                         reader = null;
                     }
                     respStream = null;
+                    errResp.Close();
                 }
 
                 
@@ -366,6 +369,7 @@ namespace winEVVORIOEx.IXTEZO.STM_RESET
                         reader = null;
                     }
                     respStream = null;
+                    errResp.Close();
                 }
 
 

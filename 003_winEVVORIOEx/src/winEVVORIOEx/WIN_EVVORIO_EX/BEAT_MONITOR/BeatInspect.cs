@@ -90,10 +90,16 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 				}
 				this.targetDic.Remove(targetKey);
 			}
-			BeatInspectTarget target = new BeatInspectTarget();
-			target.LoadXML(xmlText);
-			this.targetDic.Add(targetKey, target);
-			this.autoEvent.Set();
+			try
+			{
+				BeatInspectTarget target = new BeatInspectTarget();
+				target.LoadXML(xmlText);
+				this.targetDic.Add(targetKey, target);
+			}
+			finally
+			{
+				this.autoEvent.Set();
+			}
 		}
 		public void SelectTarget(string targetKey)
 		{

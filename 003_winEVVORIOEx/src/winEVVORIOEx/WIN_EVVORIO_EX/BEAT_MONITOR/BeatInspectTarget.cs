@@ -258,6 +258,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 Item item = new Item();
 
                 XmlNode element = xmlDoc.DocumentElement.SelectSingleNode("/WardenList/" + item_type.Common.ToString());
+                if (element == null)
+                {
+                    return;
+                }
+
                 item.eType = eType;
                 item.message = element.Attributes["message"] == null ? "" : element.Attributes["message"].Value.ToString();
                 item.allowPlay = element.Attributes["allowPlay"] == null ? "" : element.Attributes["allowPlay"].Value.ToString();
@@ -287,11 +292,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                                 exceptions.bKillProcess = exceptionsNode.Attributes["killProcess"] == null ? item.bKillProcess : exceptionsNode.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
                                 exceptions.bCaseSentensive = exceptionsNode.Attributes["caseSentensive"] == null ? item.bCaseSentensive : exceptionsNode.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
-                                itemDic[item_type.WindowTitles.ToString()].exceptionsList.Add(exceptions);
-                                itemDic[item_type.WindowClasses.ToString()].exceptionsList.Add(exceptions);
-                                itemDic[item_type.Properties.ToString()].exceptionsList.Add(exceptions);
-                                itemDic[item_type.Controls.ToString()].exceptionsList.Add(exceptions);
-                                itemDic[item_type.ExeFiles.ToString()].exceptionsList.Add(exceptions);
+                                if (itemDic.ContainsKey(item_type.WindowTitles.ToString())) itemDic[item_type.WindowTitles.ToString()].exceptionsList.Add(exceptions);
+                                if (itemDic.ContainsKey(item_type.WindowClasses.ToString())) itemDic[item_type.WindowClasses.ToString()].exceptionsList.Add(exceptions);
+                                if (itemDic.ContainsKey(item_type.Properties.ToString())) itemDic[item_type.Properties.ToString()].exceptionsList.Add(exceptions);
+                                if (itemDic.ContainsKey(item_type.Controls.ToString())) itemDic[item_type.Controls.ToString()].exceptionsList.Add(exceptions);
+                                if (itemDic.ContainsKey(item_type.ExeFiles.ToString())) itemDic[item_type.ExeFiles.ToString()].exceptionsList.Add(exceptions);
 
                                 item.exceptionsList.Add(exceptions);
                             }
@@ -312,11 +317,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                             entry.bKillProcess = node.Attributes["killProcess"] == null ? item.bKillProcess : node.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
                             entry.bCaseSentensive = node.Attributes["caseSentensive"] == null ? item.bCaseSentensive : node.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
-                            itemDic[item_type.WindowTitles.ToString()].entryList.Add(entry);
-                            itemDic[item_type.WindowClasses.ToString()].entryList.Add(entry);
-                            itemDic[item_type.Properties.ToString()].entryList.Add(entry);
-                            itemDic[item_type.Controls.ToString()].entryList.Add(entry);
-                            itemDic[item_type.ExeFiles.ToString()].entryList.Add(entry);
+                            if (itemDic.ContainsKey(item_type.WindowTitles.ToString())) itemDic[item_type.WindowTitles.ToString()].entryList.Add(entry);
+                            if (itemDic.ContainsKey(item_type.WindowClasses.ToString())) itemDic[item_type.WindowClasses.ToString()].entryList.Add(entry);
+                            if (itemDic.ContainsKey(item_type.Properties.ToString())) itemDic[item_type.Properties.ToString()].entryList.Add(entry);
+                            if (itemDic.ContainsKey(item_type.Controls.ToString())) itemDic[item_type.Controls.ToString()].entryList.Add(entry);
+                            if (itemDic.ContainsKey(item_type.ExeFiles.ToString())) itemDic[item_type.ExeFiles.ToString()].entryList.Add(entry);
 
                             item.entryList.Add(entry);
                         }
@@ -348,8 +353,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             entry.bKillProcess = true;
             entry.bCaseSentensive = false;
 
-            itemDic[eType.ToString()].entryList.Add(entry);
-            
+            if (itemDic.ContainsKey(eType.ToString()))
+            {
+                itemDic[eType.ToString()].entryList.Add(entry);
+            }
         }
         // 강제로 반디캠 차단 항목 추가
         public void LoadBandiCam()
@@ -504,7 +511,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                     }
                     catch (Exception e)
                     {
-                        Console.WriteLine("다운로드 중 오류 발생: " + e.Message);
+                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "다운로드 중 오류 발생: " + e.Message);
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            aliveDic.Add(beatCmd.objKey, beatCmd);
+            lock (aliveDic) aliveDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -61,7 +61,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            installDic.Add(beatCmd.objKey, beatCmd);
+            lock (installDic) installDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -72,7 +72,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            beatporotocolDic.Add(beatCmd.objKey, beatCmd);
+            lock (beatporotocolDic) beatporotocolDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -83,7 +83,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            playStartDic.Add(beatCmd.objKey, beatCmd);
+            lock (playStartDic) playStartDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -94,7 +94,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            playingDic.Add(beatCmd.objKey, beatCmd);
+            lock (playingDic) playingDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -105,7 +105,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            playSeekDic.Add(beatCmd.objKey, beatCmd);
+            lock (playSeekDic) playSeekDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -116,7 +116,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            playPauseDic.Add(beatCmd.objKey, beatCmd);
+            lock (playPauseDic) playPauseDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -127,7 +127,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            playEndDic.Add(beatCmd.objKey, beatCmd);
+            lock (playEndDic) playEndDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -138,7 +138,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             beatCmd.objKey = nObjKey.ToString();
             beatCmd.wsid = wsid;
             beatCmd.jsonCmd = new JObject(jObject);
-            bookMarkDic.Add(beatCmd.objKey, beatCmd);
+            lock (bookMarkDic) bookMarkDic.Add(beatCmd.objKey, beatCmd);
             beatCmd.Start();
         }
 
@@ -194,7 +194,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             string base64SendText = System.Convert.ToBase64String(textBytes);
             BeatService.hBeatService.SendWsid(wsid, base64SendText);
 
-            BeatCmd.hBeatCmd.aliveDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.aliveDic) BeatCmd.hBeatCmd.aliveDic.Remove(objKey);
         }
     }
 }

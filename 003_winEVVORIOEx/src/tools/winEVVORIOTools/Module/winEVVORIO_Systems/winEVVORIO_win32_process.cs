@@ -184,6 +184,7 @@ namespace winEVVORIOEx.LIB.SYS_INFO
             exceptionsList.Add("conhost");
 
             runThread = new Thread(runCall);
+            runThread.IsBackground = true;
             runThread.Start();
         }
 
@@ -208,7 +209,11 @@ namespace winEVVORIOEx.LIB.SYS_INFO
 
                     try
                     {
-
+                        // 종료된 프로세스의 id를 다른 프로세스가 다시 쓰면 예전 항목을 지움
+                        if (processDic.ContainsKey(process.Id) && processDic[process.Id].name != process.ProcessName)
+                        {
+                            processDic.Remove(process.Id);
+                        }
 
                         if (!processDic.ContainsKey(process.Id))
                         {
@@ -241,6 +246,7 @@ namespace winEVVORIOEx.LIB.SYS_INFO
                     {
 
                     }
+                    process.Dispose();
                 }
             }
             catch (Exception e)

@@ -172,9 +172,9 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
             }
             else
             {
-                if (outData.retCode.Length > 0)
+                if (int.TryParse(outData.retCode, out int nRetCode))
                 {
-                    error.errorcode = (1000 + Int32.Parse(outData.retCode)).ToString();
+                    error.errorcode = (1000 + nRetCode).ToString();
                 }
                 error.result = "1";
             }

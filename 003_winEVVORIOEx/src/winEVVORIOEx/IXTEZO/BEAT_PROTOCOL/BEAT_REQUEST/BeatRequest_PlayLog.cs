@@ -275,19 +275,19 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
 
             if (outData.resultCode != "101")
             {
-                if (outData.retCode.Length > 0)
+                if (int.TryParse(outData.retCode, out int nRetCode))
                 {
-                    result.errorcode = (1000 + int.Parse(outData.retCode)).ToString();
+                    result.errorcode = (1000 + nRetCode).ToString();
                 }
 
                 result.result = "1";
             }
 
-            if (int.Parse(outData.retCode) > 0)
+            if (GeneralUtility.ConvertToInt32(outData.retCode) > 0)
             {
-                if (outData.retCode.Length > 0)
+                if (int.TryParse(outData.retCode, out int nRetCode))
                 {
-                    result.errorcode = (1000 + int.Parse(outData.retCode)).ToString();
+                    result.errorcode = (1000 + nRetCode).ToString();
                 }
 
                 result.result = "1";

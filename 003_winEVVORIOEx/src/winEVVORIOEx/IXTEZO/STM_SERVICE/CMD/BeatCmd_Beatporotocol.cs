@@ -153,7 +153,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             objResBeatporotocol.Add("version", BeatProtocol.hBeatProtocol.commonData.appData.appVersion);
             saveJsonStr = objResBeatporotocol.ToString();
             BeatService.hBeatService.SendJsonWsid(wsid, saveJsonStr);
-            BeatCmd.hBeatCmd.beatporotocolDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.beatporotocolDic) BeatCmd.hBeatCmd.beatporotocolDic.Remove(objKey);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
 
             BeatService.hBeatService.SendJsonWsid(wsid, resjObjectRootJson.ToString());
 
-            BeatCmd.hBeatCmd.bookMarkDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.bookMarkDic) BeatCmd.hBeatCmd.bookMarkDic.Remove(objKey);
         }
     }
 }

@@ -111,7 +111,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE.CMD
             objResNotiBeatMedia.Add("appVersion", appVer);
             string saveJsonStr = objResNotiBeatMedia.ToString();
             BeatService.hBeatService.SendJsonWsid(wsid, saveJsonStr);
-            BeatCmd.hBeatCmd.installDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.installDic) BeatCmd.hBeatCmd.installDic.Remove(objKey);
         }
     }
 }

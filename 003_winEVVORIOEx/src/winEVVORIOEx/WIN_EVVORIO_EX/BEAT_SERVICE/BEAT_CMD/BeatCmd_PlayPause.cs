@@ -46,65 +46,72 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
             winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BeatProtocol.BeatResultError objRst = new IXTEZO.BEAT_PROTOCOL.BeatProtocol.BeatResultError();
            
 
-            string played_time = jsonCmd["played_time"].ToString();
-            string played_rate = jsonCmd["played_rate"].ToString();
-            string movieLastTime = jsonCmd["movieLastTime"].ToString();
-
-            int iPlayedTime = (int)float.Parse(played_time);
-
-            int iMovieLastTime = (int)float.Parse(movieLastTime);
-
-
-            if (iPlayedTime < 0 || iMovieLastTime < 0)
+            try
             {
+                string played_time = jsonCmd["played_time"].ToString();
+                string played_rate = jsonCmd["played_rate"].ToString();
+                string movieLastTime = jsonCmd["movieLastTime"].ToString();
 
-                objRst.result = "1";
+                int iPlayedTime = (int)float.Parse(played_time);
 
-                objRst.errorcode = "2029";
-            }
-            else
-            {
+                int iMovieLastTime = (int)float.Parse(movieLastTime);
 
-                BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_BeatProtocolCheck(wsid);
 
-                BeatRequestType.playlog_type eBeatAction = BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_GetBeatPlayLogAction(wsid);
-
-                if (eBeatAction != BeatRequestType.playlog_type.update && eBeatAction != BeatRequestType.playlog_type.start)
+                if (iPlayedTime < 0 || iMovieLastTime < 0)
                 {
+
                     objRst.result = "1";
 
-                    objRst.sys_errorcode = "2029";
-
-                    objRst.sys_errormsg = "start does not run";
-
-
+                    objRst.errorcode = "2029";
                 }
                 else
                 {
 
-                    BeatProtocol.hBeatProtocol.mediaDataList.SetMediaPlayTimeInfo_Play(wsid,
-                        iMovieLastTime, iPlayedTime, iPlayedTime);
+                    BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_BeatProtocolCheck(wsid);
+
+                    BeatRequestType.playlog_type eBeatAction = BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_GetBeatPlayLogAction(wsid);
+
+                    if (eBeatAction != BeatRequestType.playlog_type.update && eBeatAction != BeatRequestType.playlog_type.start)
+                    {
+                        objRst.result = "1";
+
+                        objRst.sys_errorcode = "2029";
+
+                        objRst.sys_errormsg = "start does not run";
 
 
-                    int final = BeatProtocol.hBeatProtocol.mediaDataList.GetMediaPlayTimeInfo_finalMediaTime(wsid);
+                    }
+                    else
+                    {
+
+                        BeatProtocol.hBeatProtocol.mediaDataList.SetMediaPlayTimeInfo_Play(wsid,
+                            iMovieLastTime, iPlayedTime, iPlayedTime);
 
 
-                    string movieTimeInfo = string.Format("--T:S,R:{0},L:{1},F:{2},P:{3},M:{4}",
-                        played_rate, iMovieLastTime, final,
-                        iPlayedTime, iPlayedTime);
+                        int final = BeatProtocol.hBeatProtocol.mediaDataList.GetMediaPlayTimeInfo_finalMediaTime(wsid);
 
-                    BeatProtocol.hBeatProtocol.mediaDataList.SetMediaInfo_playLog(wsid, movieTimeInfo);
 
-                    //playlog 기본. 
-                    objRst = BeatProtocol.hBeatProtocol.Request_PlayLog
-                        (wsid, BeatRequestType.playlog_type.update);
+                        string movieTimeInfo = string.Format("--T:S,R:{0},L:{1},F:{2},P:{3},M:{4}",
+                            played_rate, iMovieLastTime, final,
+                            iPlayedTime, iPlayedTime);
 
-                }
+                        BeatProtocol.hBeatProtocol.mediaDataList.SetMediaInfo_playLog(wsid, movieTimeInfo);
+
+                        //playlog 기본. 
+                        objRst = BeatProtocol.hBeatProtocol.Request_PlayLog
+                            (wsid, BeatRequestType.playlog_type.update);
+
+                    }
 
               
 
+                }
             }
-                      
+            catch (Exception ex)
+            {
+                objRst.result = "1";
+                objRst.errorcode = "2029";
+            }
 
             JObject j = new JObject();
 
@@ -125,7 +132,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
             service.SendJsonWsid(wsid, jsonText);
 
 
-            BeatCmd.hBeatCmd.installDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.playPauseDic) BeatCmd.hBeatCmd.playPauseDic.Remove(objKey);
 
 
         }

@@ -44,8 +44,8 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
         {
 
 
-            string seekTime = jsonCmd["time"].ToString();
-            string played_rate = jsonCmd["rate"].ToString();
+            string seekTime = (string)jsonCmd["time"];
+            string played_rate = (string)jsonCmd["rate"];
 
 
             JObject j = new JObject();
@@ -64,7 +64,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
             service.SendJsonWsid(wsid, jsonText);
 
 
-            BeatCmd.hBeatCmd.installDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.playSeekDic) BeatCmd.hBeatCmd.playSeekDic.Remove(objKey);
 
 
         }

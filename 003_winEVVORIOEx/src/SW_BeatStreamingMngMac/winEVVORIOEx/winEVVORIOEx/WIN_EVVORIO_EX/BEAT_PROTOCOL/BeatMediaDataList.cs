@@ -448,16 +448,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].siteInfo = JsonConvert.DeserializeObject<BeatMediaData.SiteInfo>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].siteInfo = JsonConvert.DeserializeObject<BeatMediaData.SiteInfo>(jsonText);
+                }
             }
-
-
-
-
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
 
 
         }
@@ -469,13 +470,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].optInfo = JsonConvert.DeserializeObject<BeatMediaData.OptInfo>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].optInfo = JsonConvert.DeserializeObject<BeatMediaData.OptInfo>(jsonText);
+                }
             }
-
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
 
 
         }
@@ -486,13 +491,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].playInfo = JsonConvert.DeserializeObject<BeatMediaData.PlayInfo>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].playInfo = JsonConvert.DeserializeObject<BeatMediaData.PlayInfo>(jsonText);
+                }
             }
-
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
 
 
         }
@@ -508,12 +517,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].courseInfo = JsonConvert.DeserializeObject<BeatMediaData.CourseInfo>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].courseInfo = JsonConvert.DeserializeObject<BeatMediaData.CourseInfo>(jsonText);
+                }
             }
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
         }
 
 
@@ -523,13 +537,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].lectureInfo = JsonConvert.DeserializeObject<List<BeatMediaData.LectureInfo>>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].lectureInfo = JsonConvert.DeserializeObject<List<BeatMediaData.LectureInfo>>(jsonText);
+                }
             }
-
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
 
 
         }
@@ -540,14 +558,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL
         {
 
             this.autoEvent.WaitOne();
-
-            if (mediaDataDic.ContainsKey(mkey))
+            try
             {
-                mediaDataDic[mkey].playLog[(int)ePlaylog] = JsonConvert.DeserializeObject<BeatMediaData.PlayLog>(jsonText);
+                if (mediaDataDic.ContainsKey(mkey))
+                {
+                    mediaDataDic[mkey].playLog[(int)ePlaylog] = JsonConvert.DeserializeObject<BeatMediaData.PlayLog>(jsonText);
+                }
             }
-
-
-            this.autoEvent.Set();
+            finally
+            {
+                this.autoEvent.Set();
+            }
         }
 
 

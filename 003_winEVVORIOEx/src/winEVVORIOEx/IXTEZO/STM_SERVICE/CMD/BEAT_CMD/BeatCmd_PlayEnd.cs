@@ -40,37 +40,45 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
         {
             IXTEZO.BEAT_PROTOCOL.BeatProtocol.BeatResultError result = new IXTEZO.BEAT_PROTOCOL.BeatProtocol.BeatResultError();
             
-            string played_time = jsonCmd["played_time"].ToString();
-            string played_rate = jsonCmd["played_rate"].ToString();
-            string movieLastTime = jsonCmd["movieLastTime"].ToString();
+            try
+            {
+                string played_time = jsonCmd["played_time"].ToString();
+                string played_rate = jsonCmd["played_rate"].ToString();
+                string movieLastTime = jsonCmd["movieLastTime"].ToString();
 
-            int played_time_val = (int)float.Parse(played_time); ;
-            int movieLastTime_val = (int)float.Parse(movieLastTime); ;
-            if (played_time_val < 0 || movieLastTime_val < 0)
-            {
-                result.result = "1";
-                result.errorcode = "2029";
-            }
-            else
-            {
-                IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_BeatProtocolCheck(this.wsid);
-                if (IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_GetBeatPlayLogAction(this.wsid) != BeatRequestType.playlog_type.update)
+                int played_time_val = (int)float.Parse(played_time); ;
+                int movieLastTime_val = (int)float.Parse(movieLastTime); ;
+                if (played_time_val < 0 || movieLastTime_val < 0)
                 {
                     result.result = "1";
-                    result.sys_errorcode = "2029";
-                    result.sys_errormsg = "update does not run";
+                    result.errorcode = "2029";
                 }
                 else
                 {
-                    IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.SetMediaPlayTimeInfo_Play(this.wsid, movieLastTime_val, played_time_val, played_time_val);
+                    IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_BeatProtocolCheck(this.wsid);
+                    if (IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaInfo_GetBeatPlayLogAction(this.wsid) != BeatRequestType.playlog_type.update)
+                    {
+                        result.result = "1";
+                        result.sys_errorcode = "2029";
+                        result.sys_errormsg = "update does not run";
+                    }
+                    else
+                    {
+                        IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.SetMediaPlayTimeInfo_Play(this.wsid, movieLastTime_val, played_time_val, played_time_val);
 
-                    int finalMediaTime = IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaPlayTimeInfo_finalMediaTime(this.wsid);
+                        int finalMediaTime = IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.GetMediaPlayTimeInfo_finalMediaTime(this.wsid);
 
-                    string playLog = System.String.Format("--T:S,R:{0},L:{1},F:{2},P:{3},M:{4}", played_rate, movieLastTime_val, finalMediaTime, played_time_val, played_time_val);
-                    IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.SetMediaInfo_playLog(this.wsid, playLog);
+                        string playLog = System.String.Format("--T:S,R:{0},L:{1},F:{2},P:{3},M:{4}", played_rate, movieLastTime_val, finalMediaTime, played_time_val, played_time_val);
+                        IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.mediaDataList.SetMediaInfo_playLog(this.wsid, playLog);
 
-                    result = IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.Request_PlayLog(this.wsid, BeatRequestType.playlog_type.finish);
+                        result = IXTEZO.BEAT_PROTOCOL.BeatProtocol.hBeatProtocol.Request_PlayLog(this.wsid, BeatRequestType.playlog_type.finish);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                result.result = "1";
+                result.errorcode = "2029";
             }
 
             JObject jsonRes = new JObject();
@@ -85,7 +93,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
             string sSendPacket = jsonRes.ToString();
 
             BeatService.hBeatService.SendJsonWsid(wsid, sSendPacket);
-            BeatCmd.hBeatCmd.installDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.playEndDic) BeatCmd.hBeatCmd.playEndDic.Remove(objKey);
         }
 	}
 }

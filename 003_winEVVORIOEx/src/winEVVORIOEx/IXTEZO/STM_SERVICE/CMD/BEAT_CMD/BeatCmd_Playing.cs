@@ -86,7 +86,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
             string sSendPacket = jsonRes.ToString();
 
             BeatService.hBeatService.SendJsonWsid(wsid,sSendPacket);
-            BeatCmd.hBeatCmd.installDic.Remove(objKey);
+            lock (BeatCmd.hBeatCmd.playingDic) BeatCmd.hBeatCmd.playingDic.Remove(objKey);
         }
 	}
 }

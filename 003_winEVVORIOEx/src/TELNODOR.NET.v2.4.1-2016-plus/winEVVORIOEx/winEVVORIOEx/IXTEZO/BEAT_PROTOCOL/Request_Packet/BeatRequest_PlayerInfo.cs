@@ -93,9 +93,9 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.Request_Packet
             }
             else
             {
-                if (outData.retCode.Length > 0)
+                if (int.TryParse(outData.retCode, out int nRetCode))
                 {
-                    result.errorcode = (1000 + Int32.Parse(outData.retCode)).ToString();
+                    result.errorcode = (1000 + nRetCode).ToString();
                 }
                 result.result = "1";
             }
