@@ -20,18 +20,31 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
         public bool ServiceCheck(string serviceName, bool bStop = true)
         {
             bool ret = false;
-            ServiceController serv = new ServiceController(serviceName);
-            if (serv == null)
+            using (ServiceController serv = new ServiceController(serviceName))
             {
-                return ret;
-            }
+                if (serv == null)
+                {
+                    return ret;
+                }
 
-            if(serv.Status == ServiceControllerStatus.Running)
-            {
-                serv.Stop();
-                ret = true;
+                try
+                {
+                    if(serv.Status == ServiceControllerStatus.Running)
+                    {
+                        if (bStop == true)
+                        {
+                            serv.Stop();
+                        }
+                        ret = true;
+                    }
+                    Console.WriteLine(serv.Status.ToString());
+                }
+                catch (InvalidOperationException ex)
+                {
+                    // 설치되지 않은 서비스
+                    Console.WriteLine(ex.Message);
+                }
             }
-            Console.WriteLine(serv.Status.ToString());
 
             return ret;
         }

@@ -105,8 +105,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_WindowClasses " + e.Message);
             }
 
             BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowClasses end ");

@@ -108,8 +108,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             catch (ArgumentNullException)
             {
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_WindowTitles " + e.Message);
             }
 
             BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles end ");

@@ -160,7 +160,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 
             Native.SetupDiDestroyDeviceInfoList(hMonitorSet);
 
-            return bResult;
+            return displayList.Count > 0;
         }
 
         public bool Check(string targetValue)
