@@ -27,7 +27,6 @@ namespace winEVVORIOEx.LIB
                 string data = "";
 
                 Process p = System.Diagnostics.Process.Start(Info);
-                p.WaitForExit(); // Waits here for the process to exit.
                 while (!p.StandardOutput.EndOfStream)
                 {
                     int size = 4096;
@@ -36,6 +35,7 @@ namespace winEVVORIOEx.LIB
                     len += nRead;
                     data += new string(cs, 0, nRead);
                 }
+                p.WaitForExit(); // Waits here for the process to exit.
 
                 if (data.Length > 0)
                 {
@@ -85,7 +85,6 @@ namespace winEVVORIOEx.LIB
                 string data = "";
 
                 Process p = System.Diagnostics.Process.Start(Info);
-                p.WaitForExit(); // Waits here for the process to exit.
                 while (!p.StandardOutput.EndOfStream)
                 {
                     int size = 4096;
@@ -94,6 +93,7 @@ namespace winEVVORIOEx.LIB
                     len += nRead;
                     data += new string(cs, 0, nRead);
                 }
+                p.WaitForExit(); // Waits here for the process to exit.
 
                 //isVM:0,IsRS:0,isIDM:0
                 if (data.Length > 0)
