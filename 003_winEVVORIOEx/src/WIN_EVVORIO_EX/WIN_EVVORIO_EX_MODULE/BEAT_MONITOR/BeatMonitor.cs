@@ -141,7 +141,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                     }
                     catch (Exception ex)
                     {
-                        WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatMonitor virtual " + ex.Message);
+
                     }
                     BeatProtocol.hBeatProtocol.mediaDataList.UserUnLock();
                 }
@@ -223,7 +223,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                     }
                     catch (Exception ex)
                     {
-                        WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatMonitor reportToServer " + ex.Message);
+
                     }
                     BeatProtocol.hBeatProtocol.mediaDataList.UserUnLock();
                 }
