@@ -25,13 +25,13 @@ namespace BeatMediaStreamServer.BEAT_MEDIA
                 }
                 else
                 {
-                    RegistryKey sk1 = Registry.CurrentUser.CreateSubKey("SOFTWARE");
-                    RegistryKey bpsk1 = sk1.CreateSubKey("BeatPlayer");
-                    RegistryKey bpsk2 = bpsk1.CreateSubKey("LocalMedia");
+                    RegistryKey softwareKey = Registry.CurrentUser.CreateSubKey("SOFTWARE");
+                    RegistryKey beatPlayerKey = softwareKey.CreateSubKey("BeatPlayer");
+                    RegistryKey localMediaKey = beatPlayerKey.CreateSubKey("LocalMedia");
 
-                    bpsk2.SetValue("media_domain", beatLocalMediaDomain);
-                    bpsk2.SetValue("media_port", beatLocalMediaPort);
-                    bpsk2.Close();
+                    localMediaKey.SetValue("media_domain", beatLocalMediaDomain);
+                    localMediaKey.SetValue("media_port", beatLocalMediaPort);
+                    localMediaKey.Close();
                 }
             }
             catch (Exception)
@@ -43,15 +43,15 @@ namespace BeatMediaStreamServer.BEAT_MEDIA
         {
             try
             {
-                RegistryKey sk1 = Registry.CurrentUser.CreateSubKey("SOFTWARE");
-                RegistryKey bpsk1 = sk1.CreateSubKey("BeatPlayer");
-                RegistryKey bpsk2 = bpsk1.CreateSubKey("LocalMedia");
+                RegistryKey softwareKey = Registry.CurrentUser.CreateSubKey("SOFTWARE");
+                RegistryKey beatPlayerKey = softwareKey.CreateSubKey("BeatPlayer");
+                RegistryKey localMediaKey = beatPlayerKey.CreateSubKey("LocalMedia");
 
-                if (bpsk2 != null)
+                if (localMediaKey != null)
                 {
-                    bpsk2.SetValue("media_domain", beatLocalMediaDomain);
-                    bpsk2.SetValue("media_port", beatLocalMediaPort);
-                    bpsk2.Close();
+                    localMediaKey.SetValue("media_domain", beatLocalMediaDomain);
+                    localMediaKey.SetValue("media_port", beatLocalMediaPort);
+                    localMediaKey.Close();
                 }
             }
             catch (Exception)
