@@ -32,7 +32,7 @@ namespace BeatPlayerEx
 
             if (IsAdministrator()  == false)
             {     
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "IsAdministrator");
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "IsAdministrator");
                 try
                 {
                     Process proc = new Process();
@@ -51,19 +51,19 @@ namespace BeatPlayerEx
             }
 
             BeatLog.hBeatLog.Create();
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "start");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "start");
 
             if (sOption.Length > 0)
             {
                 try
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, sOption);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, sOption);
                     int     nFindPos = sOption.IndexOf(":");
-                    string  strLable = sOption.Substring(0, Math.Max(nFindPos, 0));
+                    string  strLabel = sOption.Substring(0, Math.Max(nFindPos, 0));
 
-                    if (strLable == "beatplayer")
+                    if (strLabel == "beatplayer")
                     {
-                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "beatplayer start");
+                        BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "beatplayer start");
                  
                         Process process = Process.Start(new ProcessStartInfo { FileName = Application.StartupPath + "\\BeatDownloader.exe",
                                                                                Arguments = sOption,
@@ -72,11 +72,11 @@ namespace BeatPlayerEx
                                                                                Verb="runas"});
                         process.WaitForExit();
 
-                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "beatplayer end");
+                        BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "beatplayer end");
                     }
                     else
                     {
-                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "Player start");
+                        BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "Player start");
 
                         string sPath = sOption;
 
@@ -85,19 +85,19 @@ namespace BeatPlayerEx
                         localPlayerNavigation.Load(sPath);
                         localPlayerNavigation.NavigationPlayer();
 
-                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "Player end");
+                        BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "Player end");
                     }
 
                 }
                 catch(Exception e)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, e.Message);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, e.Message);
                 }            
 
-           BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "end2");
+           BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "end2");
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "end");
 
             Process.GetCurrentProcess().Kill();
         }

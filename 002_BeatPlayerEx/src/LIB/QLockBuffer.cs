@@ -50,7 +50,7 @@ namespace LIB
 
         public T GetReadWait()
         {
-            T value = (T)default;
+            T value = default;
 
             Monitor.Enter(qLocker);
             if(q.Count > 0)
@@ -65,7 +65,7 @@ namespace LIB
         public T GetWait()
         {
 
-            T value = (T)default;
+            T value = default;
 
             while (bEnd == false)
             {

@@ -10,9 +10,7 @@ namespace BeatPlayerEx.BEAT_CRYPTO
     {
         public static string Encrypt_Base64(string plain)
         {
-            byte[] encode_data = new byte[plain.Length];
-
-            encode_data = Encoding.Default.GetBytes(plain);
+            byte[] encode_data = Encoding.Default.GetBytes(plain);
 
             string ret_enc = Convert.ToBase64String(encode_data);
 

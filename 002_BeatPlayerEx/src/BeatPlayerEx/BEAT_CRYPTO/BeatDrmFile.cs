@@ -1,4 +1,3 @@
-using BeatPlayerEx.BEAT_CRYPTO;
 using System;
 using System.IO;
 
@@ -65,15 +64,15 @@ namespace BeatPlayerEx.BEAT_CRYPTO
                 }
 
                 char[] chD = new char[2] { '\r', '\n' };
-                string[] macthDrmLine = cryptCmd.dnData.Split(chD);
+                string[] drmLines = cryptCmd.dnData.Split(chD);
 
-                if(macthDrmLine.Length < 4)
+                if(drmLines.Length < 4)
                 {
                     return bRet;
                 }
 
-                drmHeader.meta = macthDrmLine[0];
-                string[] splitHeaderMeta = macthDrmLine[3].Split(new char[] { ',' });
+                drmHeader.meta = drmLines[0];
+                string[] splitHeaderMeta = drmLines[3].Split(new char[] { ',' });
 
                 if(splitHeaderMeta.Length < 3)
                 {
@@ -95,7 +94,7 @@ namespace BeatPlayerEx.BEAT_CRYPTO
             return bRet;
 
         }
-        public long CopntentSize()
+        public long ContentSize()
         {
             return drmHeader.contentSize;
         }

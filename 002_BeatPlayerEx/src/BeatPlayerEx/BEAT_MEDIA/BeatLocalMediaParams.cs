@@ -7,7 +7,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
 {
     class BeatLocalMediaParams
     {
-        public string beatLocalMediaDomin = "http://127.0.0.1";
+        public string beatLocalMediaDomain = "http://127.0.0.1";
         public string beatLocalMediaPort = "12180";
 
         public string beatMediaParams = "";
@@ -66,7 +66,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
 
  
 
-                string localMediaServerUrl =  beatLocalMediaDomin + ":" + beatLocalMediaPort + "/" + enMediaFilePath;
+                string localMediaServerUrl =  beatLocalMediaDomain + ":" + beatLocalMediaPort + "/" + enMediaFilePath;
 
                 beatMediaParams = "beatplayer://" + strCmd + "?s=" + s +
                             "&u=" + u +
@@ -97,7 +97,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
             BeatLocalMediaRegistry reg = new BeatLocalMediaRegistry();
             reg.Load();
 
-            beatLocalMediaDomin = reg.beatLocalMediaDomain;
+            beatLocalMediaDomain = reg.beatLocalMediaDomain;
             beatLocalMediaPort = reg.beatLocalMediaPort;
 
             return ret;
@@ -120,10 +120,6 @@ namespace BeatPlayerEx.BEAT_MEDIA
             string metaData = drmFile.drmHeader.meta;
             drmFile.Close();
 
-            string[] arrMeta = metaData.Split('?');
-            string strCmd = arrMeta[0];
-            strCmd = strCmd.Replace("beatplayer://", "");
-            
             BeatLocalMediaParams beatLocalMediaParams = new BeatLocalMediaParams();
             if (beatLocalMediaParams.Load(mediaFilePath, metaData) == false)
             {

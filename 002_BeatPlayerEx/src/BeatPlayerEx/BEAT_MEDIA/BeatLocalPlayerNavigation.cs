@@ -29,7 +29,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
 
         public bool Load(string mediaFilePath)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatLocalPlayerNavigation Load start");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatLocalPlayerNavigation Load start");
 
             bool ret = false;
 
@@ -39,20 +39,20 @@ namespace BeatPlayerEx.BEAT_MEDIA
             if (LoadBeatMeta() == false)
             {
                 MessageBox.Show("Unable to read metafile");
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadBeatMeta");
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadBeatMeta");
             }
            
             //  Parameters 
             else if (LoadBeatParameters() == false)
             {
                 MessageBox.Show("Parameters do not match");
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadBeatParameters");
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadBeatParameters");
             }
             // Load Local player Url
             else if (LoadLocalPlayerInfo() == false)
             {
                 MessageBox.Show("I can't even get to the player page");
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadLocalPlayerInfo");
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadLocalPlayerInfo");
             }
             else
             {
@@ -60,7 +60,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
             }
 
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatLocalPlayerNavigation Load end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatLocalPlayerNavigation Load end");
             return ret;
         }
 
@@ -72,7 +72,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
                 BEAT_CRYPTO.BeatDrmFile drmFile = new BEAT_CRYPTO.BeatDrmFile();
                 if (drmFile.OpenDrm(beatMediaFilePath, System.IO.FileAccess.Read) == false)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadBeatMeta OpenDrm  ");
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadBeatMeta OpenDrm  ");
                     drmFile.Close();
                     return ret;
                 }
@@ -88,7 +88,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
             }
             catch (Exception e)
             {
-                 BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadBeatMeta -> " + e.Message);
+                 BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadBeatMeta -> " + e.Message);
             }
             return ret;
         }
@@ -113,7 +113,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadBeatParameters -> " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadBeatParameters -> " + e.Message);
             }
             return ret;
         }
@@ -132,8 +132,8 @@ namespace BeatPlayerEx.BEAT_MEDIA
                 StreamReader fileReader = new StreamReader(wClient.OpenRead(localPlayerInfoUrl));
                 string jsonStr = fileReader.ReadToEnd();
 
-                JObject warpper = JObject.Parse(jsonStr);
-                beatLocalPlayerUrl = warpper["local_player_url"].ToString();
+                JObject wrapper = JObject.Parse(jsonStr);
+                beatLocalPlayerUrl = wrapper["local_player_url"].ToString();
 
                 if (beatLocalPlayerUrl.Length > 0)
                 {
@@ -142,7 +142,7 @@ namespace BeatPlayerEx.BEAT_MEDIA
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "LoadLocalPlayerInfo -> " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "LoadLocalPlayerInfo -> " + e.Message);
             }
 
             return ret;
@@ -152,11 +152,11 @@ namespace BeatPlayerEx.BEAT_MEDIA
 
         public void NavigationPlayer()
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "NavigationPlayer start");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "NavigationPlayer start");
 
             if (beatLocalPlayerUrl.Length <= 0 || beatMediaParams.Length <= 0)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "NavigationPlayer end 0");
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "NavigationPlayer end 0");
                 return;
             }
 
@@ -166,9 +166,9 @@ namespace BeatPlayerEx.BEAT_MEDIA
             psi.Arguments = "\"" + url.Replace("\"", "%22") + "\" --new-window";
             System.Diagnostics.Process.Start(psi);
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, beatLocalPlayerUrl);
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, beatLocalPlayerUrl);
             
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "NavigationPlayer end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "NavigationPlayer end");
         }
 
     }

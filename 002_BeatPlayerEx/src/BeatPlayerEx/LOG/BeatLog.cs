@@ -71,7 +71,7 @@ namespace BeatPlayerEx.LOG
         }
 
 
-        public void WirteSysLog(GeneralLog.type eType, string str)
+        public void WriteSysLog(GeneralLog.type eType, string str)
         {
             if (IsLogSave() == false)
             {

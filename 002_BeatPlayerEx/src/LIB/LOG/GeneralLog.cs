@@ -44,8 +44,6 @@ namespace LIB.LOG
 
         public void Write(type eType, string name, string str)
         {
-            DateTime thisDay = DateTime.Now;
-
             try
             {
                 string      strSavePath = saveFolder + "\\" + saveName;

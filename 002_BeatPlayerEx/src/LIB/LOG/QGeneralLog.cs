@@ -91,7 +91,7 @@ namespace LIB.LOG
 
                         if (bConsole)
                         {
-                            System.Console.WriteLine("[" + logItem.eType.ToString() + "][" + logItem.name + "]" + logItem.str); ;
+                            System.Console.WriteLine("[" + logItem.eType.ToString() + "][" + logItem.name + "]" + logItem.str);
                         }
 
 
