@@ -9,11 +9,11 @@ namespace winEVVORIOEx.LIB
 
         public static string getDeviceId()
         {
-            string deviceId = System.Windows.Forms.Application.StartupPath + "\\BeatLIB\\BeatdeviceId.exe";
+            string deviceIdExe = System.Windows.Forms.Application.StartupPath + "\\BeatLIB\\BeatdeviceId.exe";
             string sRtn = "";
 
             ProcessStartInfo Info = new ProcessStartInfo();
-            Info.FileName = deviceId;
+            Info.FileName = deviceIdExe;
             Info.UseShellExecute = false;
             Info.RedirectStandardOutput = true;
             Info.WindowStyle = ProcessWindowStyle.Normal;
@@ -68,10 +68,10 @@ namespace winEVVORIOEx.LIB
         {
             virtualCheckInfo retVal = new virtualCheckInfo();
 
-            string deviceId = System.Windows.Forms.Application.StartupPath + "\\BeatLIB\\BeatdeviceId.exe";
+            string deviceIdExe = System.Windows.Forms.Application.StartupPath + "\\BeatLIB\\BeatdeviceId.exe";
 
             ProcessStartInfo Info = new ProcessStartInfo();
-            Info.FileName = deviceId;
+            Info.FileName = deviceIdExe;
             Info.UseShellExecute = false;
             Info.RedirectStandardOutput = true;
             Info.WindowStyle = ProcessWindowStyle.Normal;
@@ -132,14 +132,14 @@ namespace winEVVORIOEx.LIB
 
                         if (retValList.Length > 2)
                         {
-                            string retRsVal = retValList[2];
+                            string retIdmVal = retValList[2];
 
                             string token = "isIDM:";
-                            pos = retRsVal.LastIndexOf(token);
+                            pos = retIdmVal.LastIndexOf(token);
                             if (pos != -1)
                             {
                                 pos = pos + token.Length;
-                                String sVal = retRsVal.Substring(pos);
+                                String sVal = retIdmVal.Substring(pos);
                                 retVal.isIDM = (sVal == "1") ? true : false;
                             }
                         }

@@ -12,7 +12,7 @@ namespace winEVVORIOEx.LIB
 
         public static string AESEncrypt128(string cryptoKey, string plain)
         {
-            String enc = "AAEAFFADDDDDDDDE";
+            String iv = "AAEAFFADDDDDDDDE";
 
             String key = cryptoKey;
             if (key.Length > 32) key = key.Substring(0, 32);
@@ -27,8 +27,8 @@ namespace winEVVORIOEx.LIB
 
             MemoryStream ms = new MemoryStream();
             byte[] keyBytes = new UTF8Encoding().GetBytes(key);
-            byte[] encBytes = new UTF8Encoding().GetBytes(enc);
-            ICryptoTransform encryptor = rm.CreateEncryptor(keyBytes, encBytes);
+            byte[] ivBytes = new UTF8Encoding().GetBytes(iv);
+            ICryptoTransform encryptor = rm.CreateEncryptor(keyBytes, ivBytes);
 
             CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write);
             cs.Write(txtByte, 0, txtByte.Length);
@@ -42,7 +42,7 @@ namespace winEVVORIOEx.LIB
 
         public static string AESDecrypt128(string cryptoKey, string encrypt)
         {
-            String enc = "AAEAFFADDDDDDDDE";
+            String iv = "AAEAFFADDDDDDDDE";
 
             String key = cryptoKey;
             if (key.Length > 32) key = key.Substring(0, 32);
@@ -57,8 +57,8 @@ namespace winEVVORIOEx.LIB
 
             MemoryStream ms = new MemoryStream(txtByte);
             byte[] keyBytes = new UTF8Encoding().GetBytes(key);
-            byte[] encBytes = new UTF8Encoding().GetBytes(enc);
-            ICryptoTransform decryptor = rm.CreateDecryptor(keyBytes, encBytes);
+            byte[] ivBytes = new UTF8Encoding().GetBytes(iv);
+            ICryptoTransform decryptor = rm.CreateDecryptor(keyBytes, ivBytes);
 
             CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
             byte[] buffer = new byte[txtByte.Length];

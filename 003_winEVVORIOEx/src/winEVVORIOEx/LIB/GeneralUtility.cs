@@ -5,20 +5,20 @@ namespace winEVVORIOEx.LIB
 {
     class GeneralUtility
     {
-        public static string GetUriToDomin(String uri)
+        public static string GetUriToDomain(String uri)
         {
-            string domin = "";
+            string domain = "";
 
-            domin = uri.Replace("https://", "").Replace("http://", "");
-            domin = domin.Replace("www.", "");
+            domain = uri.Replace("https://", "").Replace("http://", "");
+            domain = domain.Replace("www.", "");
 
-            string[] links = domin.Split('/');
+            string[] links = domain.Split('/');
             if (links.Length > 0)
             {
-                domin = links[0];
+                domain = links[0];
             }
 
-            return domin;
+            return domain;
         }
 
         public static int ConvertToInt32(string value)

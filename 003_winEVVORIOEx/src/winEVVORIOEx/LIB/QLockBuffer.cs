@@ -36,15 +36,12 @@ namespace winEVVORIOEx.LIB
 
         public T Get()
         {
-            T value;
-            value = q.Dequeue();
-            return value;
+            return q.Dequeue();
         }
 
         public T GetReadWait()
         {
-            T value;
-            value = default(T);
+            T value = default(T);
 
             Monitor.Enter(qLocker);
             if (q.Count > 0)
@@ -58,8 +55,7 @@ namespace winEVVORIOEx.LIB
 
         public T GetWait()
         {
-            T value;
-            value = default(T);
+            T value = default(T);
 
             while (bEnd == false)
             {

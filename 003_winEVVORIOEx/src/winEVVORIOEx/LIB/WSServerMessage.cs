@@ -84,7 +84,6 @@ namespace winEVVORIOEx.LIB
         {
             try
             {
-                var cSesiones = Sessions;
                 if (ID != null)
                 {
                     var data = new WSServerMessageData();

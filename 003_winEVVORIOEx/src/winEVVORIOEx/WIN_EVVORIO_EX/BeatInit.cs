@@ -39,7 +39,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
         public void BeatMonitorTestLoad()
         {
             BeatLog.hBeatLog.Create();
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit");
 
             BeatMonitorConfig.hBeatMonitorConfig.bMonitorTest = true;
 
@@ -72,7 +72,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             int nBindPort = 12321;
 
             BeatLog.hBeatLog.Create();
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit");
 
             BeatProtocolConfig.hBeatProtocolConfig.Load();
             BeatProtocol.hBeatProtocol.Load();
@@ -85,7 +85,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
 
             BeatMonitor.hBeatMonitor.Load();
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit end");
 
             runLock.WaitOne();
         }
@@ -95,7 +95,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             int nBindPort = 12321;
 
             BeatLog.hBeatLog.Create();
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit");
 
             BeatProtocolConfig.hBeatProtocolConfig.Load();
             BeatProtocol.hBeatProtocol.Load();
@@ -108,13 +108,13 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
 
             BeatMonitor.hBeatMonitor.Load();
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit end");
         }
 
         public void UILoad(string sIp, int nBindPort)
         {
             BeatLog.hBeatLog.Create();
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit");
 
             BeatProtocolConfig.hBeatProtocolConfig.Load();
             BeatProtocol.hBeatProtocol.Load();
@@ -129,7 +129,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
 
             BeatMonitorConfig.hBeatMonitorConfig.bMonitorQBufferUI = true;
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInit end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInit end");
         }
     }
 }

@@ -46,7 +46,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             }
             catch (Exception ex)
             {
-                LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatServiceAgent ServiceSetup " + ex.Message);
+                LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatServiceAgent ServiceSetup " + ex.Message);
             }
         }
         public static void ServiceStart()
@@ -62,7 +62,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX
             }
             catch (Exception ex)
             {
-                LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatServiceAgent ServiceStart " + ex.Message);
+                LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatServiceAgent ServiceStart " + ex.Message);
             }
         }
     }

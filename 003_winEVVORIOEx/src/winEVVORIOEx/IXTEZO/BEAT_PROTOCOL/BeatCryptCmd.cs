@@ -190,7 +190,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             return bRes;
         }
 
-        public bool decryptBase64(string saveForder, string saveFileName)
+        public bool decryptBase64(string saveFolder, string saveFileName)
         {
             bool bRes = false;
 
@@ -202,7 +202,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             string commandLine = "";
             commandLine = commandLine + "\"" + commandName + "\"";
             commandLine = commandLine + " ";
-            commandLine = commandLine + "\"" + EscapeArgument(saveForder) + "\"";
+            commandLine = commandLine + "\"" + EscapeArgument(saveFolder) + "\"";
             commandLine = commandLine + " ";
             commandLine = commandLine + "\"" + saveFileName + "\"";
 

@@ -83,7 +83,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.Request_Packet.BeatRequest_PlayerInfo request = new IXTEZO.BEAT_PROTOCOL.Request_Packet.BeatRequest_PlayerInfo();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -99,7 +99,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.Request_Packet.BeatRequest_SiteInfo request = new IXTEZO.BEAT_PROTOCOL.Request_Packet.BeatRequest_SiteInfo();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -117,7 +117,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_BoolOpt request = new IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_BoolOpt();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -133,7 +133,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_CourseInfo request = new IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_CourseInfo();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -150,7 +150,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_LectureInfo request = new IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_LectureInfo();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -169,7 +169,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_BookMark request = new IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_BookMark();
-            result = request.MaketPacket(mkey);
+            result = request.MakePacket(mkey);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey);
@@ -187,7 +187,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             BeatResultError result = new BeatResultError();
 
             IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_PlayLog request = new IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST.BeatRequest_PlayLog();
-            result = request.MaketPacket(mkey, ePlaylog);
+            result = request.MakePacket(mkey, ePlaylog);
             if (result.result == "0")
             {
                 result = request.SendPacket(mkey, ePlaylog);

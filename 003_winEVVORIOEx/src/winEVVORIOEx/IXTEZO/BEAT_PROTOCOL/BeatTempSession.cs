@@ -179,30 +179,30 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             public string study_time;
             public string movie_time;
             public string movie_total_sec;
-            public void beatprootocol_playLogData_parameters(ref JObject parmsJosn)
+            public void beatprootocol_playLogData_parameters(ref JObject paramsJson)
             {
-                type = parmsJosn["type"].ToString();
-                siteId = parmsJosn["siteId"].ToString();
-                lectureName = parmsJosn["lectureName"].ToString();
-                movieLastTime = parmsJosn["movieLastTime"].ToString();
-                subtitleUrl = parmsJosn["subtitleUrl"].ToString();
-                updateTime = parmsJosn["updateTime"].ToString();
-                streamUrl = parmsJosn["streamUrl"].ToString();
-                retCode = parmsJosn["retCode"].ToString();
-                resultCode = parmsJosn["resultCode"].ToString();
-                errorMsg = parmsJosn["errorMsg"].ToString();
+                type = paramsJson["type"].ToString();
+                siteId = paramsJson["siteId"].ToString();
+                lectureName = paramsJson["lectureName"].ToString();
+                movieLastTime = paramsJson["movieLastTime"].ToString();
+                subtitleUrl = paramsJson["subtitleUrl"].ToString();
+                updateTime = paramsJson["updateTime"].ToString();
+                streamUrl = paramsJson["streamUrl"].ToString();
+                retCode = paramsJson["retCode"].ToString();
+                resultCode = paramsJson["resultCode"].ToString();
+                errorMsg = paramsJson["errorMsg"].ToString();
 
-                course_type = parmsJosn["course_type"].ToString();
-                sale_multiplenum = parmsJosn["sale_multiplenum"].ToString();
-                sale_multiple = parmsJosn["sale_multiple"].ToString();
+                course_type = paramsJson["course_type"].ToString();
+                sale_multiplenum = paramsJson["sale_multiplenum"].ToString();
+                sale_multiple = paramsJson["sale_multiple"].ToString();
 
-                optPlayflag = parmsJosn["optPlayflag"].ToString();
-                optMultiple = parmsJosn["optMultiple"].ToString();
-                optMultiplenumber = parmsJosn["optMultiplenumber"].ToString();
+                optPlayflag = paramsJson["optPlayflag"].ToString();
+                optMultiple = paramsJson["optMultiple"].ToString();
+                optMultiplenumber = paramsJson["optMultiplenumber"].ToString();
 
-                study_time = parmsJosn["study_time"].ToString();
-                movie_time = parmsJosn["movie_time"].ToString();
-                movie_total_sec = parmsJosn["movie_total_sec"].ToString();
+                study_time = paramsJson["study_time"].ToString();
+                movie_time = paramsJson["movie_time"].ToString();
+                movie_total_sec = paramsJson["movie_total_sec"].ToString();
 
             }
         }
@@ -211,9 +211,9 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
         {
             public string type;
 
-            public void beatprootocol_lectureInfo_parameters(ref JObject parmsJosn)
+            public void beatprootocol_lectureInfo_parameters(ref JObject paramsJson)
             {
-                type = parmsJosn["type"].ToString();
+                type = paramsJson["type"].ToString();
             }
         }
 
@@ -235,22 +235,22 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             public string errorMsg;
 
 
-            public void beatprootocol_courseInfo_parameters(ref JObject parmsJosn)
+            public void beatprootocol_courseInfo_parameters(ref JObject paramsJson)
             {
-                type = parmsJosn["type"].ToString();
-                siteId = parmsJosn["siteId"].ToString();
-                payId = parmsJosn["payId"].ToString();
-                saleId = parmsJosn["saleId"].ToString();
-                courseId = parmsJosn["courseId"].ToString();
-                courseName = parmsJosn["courseName"].ToString();
-                suspended = parmsJosn["suspended"].ToString();
-                extraId = parmsJosn["extraId"].ToString();
-                endDate = parmsJosn["endDate"].ToString();
-                time = parmsJosn["time"].ToString();
-                lectureNumber = parmsJosn["lectureNumber"].ToString();
-                retCode = parmsJosn["retCode"].ToString();
-                resultCode = parmsJosn["resultCode"].ToString();
-                errorMsg = parmsJosn["errorMsg"].ToString();
+                type = paramsJson["type"].ToString();
+                siteId = paramsJson["siteId"].ToString();
+                payId = paramsJson["payId"].ToString();
+                saleId = paramsJson["saleId"].ToString();
+                courseId = paramsJson["courseId"].ToString();
+                courseName = paramsJson["courseName"].ToString();
+                suspended = paramsJson["suspended"].ToString();
+                extraId = paramsJson["extraId"].ToString();
+                endDate = paramsJson["endDate"].ToString();
+                time = paramsJson["time"].ToString();
+                lectureNumber = paramsJson["lectureNumber"].ToString();
+                retCode = paramsJson["retCode"].ToString();
+                resultCode = paramsJson["resultCode"].ToString();
+                errorMsg = paramsJson["errorMsg"].ToString();
             }
 
         }
@@ -301,50 +301,50 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             public string enableOffline;
             public string resultCode;
 
-            public void beatprootocol_boolopt_parameters(ref JObject parmsJosn)
+            public void beatprootocol_boolopt_parameters(ref JObject paramsJson)
             {
-                time = parmsJosn["time"].ToString();
-                siteDesc = parmsJosn["siteDesc"].ToString();
-                playFlag = parmsJosn["playFlag"].ToString();
-                multipleNum = parmsJosn["multipleNum"].ToString();
-                deviceCount = parmsJosn["deviceCount"].ToString();
-                siteId = parmsJosn["siteId"].ToString();
-                siteName = parmsJosn["siteName"].ToString();
-                deviceCheck = parmsJosn["deviceCheck"].ToString();
-                lectureTimeView = parmsJosn["lectureTimeView"].ToString();
-                studyPercentView = parmsJosn["studyPercentView"].ToString();
-                useResume = parmsJosn["useResume"].ToString();
-                useMultiplier = parmsJosn["useMultiplier"].ToString();
-                replayType = parmsJosn["replayType"].ToString();
-                siteIcon = parmsJosn["siteIcon"].ToString();
-                siteSplash = parmsJosn["siteSplash"].ToString();
-                loginUrl = parmsJosn["loginUrl"].ToString();
-                courseUrl = parmsJosn["courseUrl"].ToString();
-                lectureUrl = parmsJosn["lectureUrl"].ToString();
-                downloadUrl = parmsJosn["downloadUrl"].ToString();
-                fileDeleteUrl = parmsJosn["fileDeleteUrl"].ToString();
-                playLogUrl = parmsJosn["playLogUrl"].ToString();
-                bookMarkUrl = parmsJosn["bookMarkUrl"].ToString();
-                secretKey = parmsJosn["secretKey"].ToString();
-                webGUITitlebarUrl = parmsJosn["webGUITitlebarUrl"].ToString();
-                webGUIPlayUrl = parmsJosn["webGUIPlayUrl"].ToString();
-                webGUIPlayControlUrl = parmsJosn["webGUIPlayControlUrl"].ToString();
-                webGUIDownUrl = parmsJosn["webGUIDownUrl"].ToString();
-                webGUILoginUrl = parmsJosn["webGUILoginUrl"].ToString();
-                webGUIMsgUrl = parmsJosn["webGUIMsgUrl"].ToString();
-                webGUIYesNoUrl = parmsJosn["webGUIYesNoUrl"].ToString();
-                useStreaming = parmsJosn["useStreaming"].ToString();
-                useDownload = parmsJosn["useDownload"].ToString();
-                downCount = parmsJosn["downCount"].ToString();
-                playLogSave = parmsJosn["playLogSave"].ToString();
-                overlapType = parmsJosn["overlapType"].ToString();
-                mediaDomain = parmsJosn["mediaDomain"].ToString();
-                encryptMethod = parmsJosn["encryptMethod"].ToString();
-                managerUrl = parmsJosn["managerUrl"].ToString();
-                extraId = parmsJosn["extraId"].ToString();
-                subtitleType = parmsJosn["subtitleType"].ToString();
-                enableOffline = parmsJosn["enableOffline"].ToString();
-                resultCode = parmsJosn["resultCode"].ToString();
+                time = paramsJson["time"].ToString();
+                siteDesc = paramsJson["siteDesc"].ToString();
+                playFlag = paramsJson["playFlag"].ToString();
+                multipleNum = paramsJson["multipleNum"].ToString();
+                deviceCount = paramsJson["deviceCount"].ToString();
+                siteId = paramsJson["siteId"].ToString();
+                siteName = paramsJson["siteName"].ToString();
+                deviceCheck = paramsJson["deviceCheck"].ToString();
+                lectureTimeView = paramsJson["lectureTimeView"].ToString();
+                studyPercentView = paramsJson["studyPercentView"].ToString();
+                useResume = paramsJson["useResume"].ToString();
+                useMultiplier = paramsJson["useMultiplier"].ToString();
+                replayType = paramsJson["replayType"].ToString();
+                siteIcon = paramsJson["siteIcon"].ToString();
+                siteSplash = paramsJson["siteSplash"].ToString();
+                loginUrl = paramsJson["loginUrl"].ToString();
+                courseUrl = paramsJson["courseUrl"].ToString();
+                lectureUrl = paramsJson["lectureUrl"].ToString();
+                downloadUrl = paramsJson["downloadUrl"].ToString();
+                fileDeleteUrl = paramsJson["fileDeleteUrl"].ToString();
+                playLogUrl = paramsJson["playLogUrl"].ToString();
+                bookMarkUrl = paramsJson["bookMarkUrl"].ToString();
+                secretKey = paramsJson["secretKey"].ToString();
+                webGUITitlebarUrl = paramsJson["webGUITitlebarUrl"].ToString();
+                webGUIPlayUrl = paramsJson["webGUIPlayUrl"].ToString();
+                webGUIPlayControlUrl = paramsJson["webGUIPlayControlUrl"].ToString();
+                webGUIDownUrl = paramsJson["webGUIDownUrl"].ToString();
+                webGUILoginUrl = paramsJson["webGUILoginUrl"].ToString();
+                webGUIMsgUrl = paramsJson["webGUIMsgUrl"].ToString();
+                webGUIYesNoUrl = paramsJson["webGUIYesNoUrl"].ToString();
+                useStreaming = paramsJson["useStreaming"].ToString();
+                useDownload = paramsJson["useDownload"].ToString();
+                downCount = paramsJson["downCount"].ToString();
+                playLogSave = paramsJson["playLogSave"].ToString();
+                overlapType = paramsJson["overlapType"].ToString();
+                mediaDomain = paramsJson["mediaDomain"].ToString();
+                encryptMethod = paramsJson["encryptMethod"].ToString();
+                managerUrl = paramsJson["managerUrl"].ToString();
+                extraId = paramsJson["extraId"].ToString();
+                subtitleType = paramsJson["subtitleType"].ToString();
+                enableOffline = paramsJson["enableOffline"].ToString();
+                resultCode = paramsJson["resultCode"].ToString();
             }
         }
         public class SiteinfoData
@@ -382,39 +382,39 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL
             public string color_text;
             public string color_accent;
             public string color_disable;
-            public void beatprootocol_siteinfo_parameters(ref JObject parmsJosn)
+            public void beatprootocol_siteinfo_parameters(ref JObject paramsJson)
             {
-                jsonText = parmsJosn.ToString();
-                resultCode = parmsJosn["resultCode"].ToString();
-                resultCode = parmsJosn["resultCode"].ToString();
-                siteId = parmsJosn["siteId"].ToString();
-                mediaDomain = parmsJosn["mediaDomain"].ToString();
-                playLogSave = parmsJosn["playLogSave"].ToString();
-                playLogUrl = parmsJosn["playLogUrl"].ToString();
-                overlapType = parmsJosn["overlapType"].ToString();
-                subtitleType = parmsJosn["subtitleType"].ToString();
-                subtitleSearchType = parmsJosn["subtitleSearchType"].ToString();
-                enableOffline = parmsJosn["enableOffline"].ToString();
-                encryptMethod = parmsJosn["encryptMethod"].ToString();
-                managerUrl = parmsJosn["managerUrl"].ToString();
-                blackList = (List<string>)parmsJosn["blackList"].ToObject(typeof(List<string>));
-                siteKey = parmsJosn["siteKey"].ToString();
-                lmsDomain = parmsJosn["lmsDomain"].ToString();
-                extraId = parmsJosn["extraId"].ToString();
-                reportList = parmsJosn["reportList"].ToString();
-                reportUrl = parmsJosn["reportUrl"].ToString();
-                reportUrlYes = parmsJosn["reportUrlYes"].ToString();
-                drmmonitorYes = parmsJosn["drmmonitorYes"].ToString();
-                vmallowYes = parmsJosn["vmallowYes"].ToString();
-                rdallowYes = parmsJosn["rdallowYes"].ToString();
-                rsallowYes = parmsJosn["rsallowYes"].ToString();
-                hdmiallowYes = parmsJosn["hdmiallowYes"].ToString();
-                color_thema = parmsJosn["color_thema"].ToString();
-                color_tabbg = parmsJosn["color_tabbg"].ToString();
-                color_background = parmsJosn["color_background"].ToString();
-                color_text = parmsJosn["color_text"].ToString();
-                color_accent = parmsJosn["color_accent"].ToString();
-                color_disable = parmsJosn["color_disable"].ToString();
+                jsonText = paramsJson.ToString();
+                resultCode = paramsJson["resultCode"].ToString();
+                resultCode = paramsJson["resultCode"].ToString();
+                siteId = paramsJson["siteId"].ToString();
+                mediaDomain = paramsJson["mediaDomain"].ToString();
+                playLogSave = paramsJson["playLogSave"].ToString();
+                playLogUrl = paramsJson["playLogUrl"].ToString();
+                overlapType = paramsJson["overlapType"].ToString();
+                subtitleType = paramsJson["subtitleType"].ToString();
+                subtitleSearchType = paramsJson["subtitleSearchType"].ToString();
+                enableOffline = paramsJson["enableOffline"].ToString();
+                encryptMethod = paramsJson["encryptMethod"].ToString();
+                managerUrl = paramsJson["managerUrl"].ToString();
+                blackList = (List<string>)paramsJson["blackList"].ToObject(typeof(List<string>));
+                siteKey = paramsJson["siteKey"].ToString();
+                lmsDomain = paramsJson["lmsDomain"].ToString();
+                extraId = paramsJson["extraId"].ToString();
+                reportList = paramsJson["reportList"].ToString();
+                reportUrl = paramsJson["reportUrl"].ToString();
+                reportUrlYes = paramsJson["reportUrlYes"].ToString();
+                drmmonitorYes = paramsJson["drmmonitorYes"].ToString();
+                vmallowYes = paramsJson["vmallowYes"].ToString();
+                rdallowYes = paramsJson["rdallowYes"].ToString();
+                rsallowYes = paramsJson["rsallowYes"].ToString();
+                hdmiallowYes = paramsJson["hdmiallowYes"].ToString();
+                color_thema = paramsJson["color_thema"].ToString();
+                color_tabbg = paramsJson["color_tabbg"].ToString();
+                color_background = paramsJson["color_background"].ToString();
+                color_text = paramsJson["color_text"].ToString();
+                color_accent = paramsJson["color_accent"].ToString();
+                color_disable = paramsJson["color_disable"].ToString();
             }
 
         }

@@ -48,7 +48,7 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
             }
         }
 
-        public static void Noit_Close(string wsid)
+        public static void Noti_Close(string wsid)
         {
             UserNoti userNoti = new UserNoti();
             userNoti.type = UserNoti.msg_type.close;

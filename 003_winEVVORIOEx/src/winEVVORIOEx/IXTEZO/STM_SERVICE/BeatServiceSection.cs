@@ -62,8 +62,8 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
             try
             {
                 DataRow[] drs = null;
-                string expressrion = string.Format("{0}='{1}'", UserCol.ws_id, EscapeFilterValue(wsid));
-                drs = userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'", UserCol.ws_id, EscapeFilterValue(wsid));
+                drs = userTable.Select(expression);
 
                 if (drs.Length != 0)
                 {
@@ -94,8 +94,8 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
 
             try
             {
-                string expressrion = string.Format("{0}='{1}'", UserCol.ws_id, EscapeFilterValue(wsid));
-                drs = userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'", UserCol.ws_id, EscapeFilterValue(wsid));
+                drs = userTable.Select(expression);
 
                 for (int i = 0; i < drs.Length; i++)
                 {
@@ -117,8 +117,8 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
 
             try
             {
-                string expressrion = string.Format("{0}='{1}'", UserCol.group_code, EscapeFilterValue(groupCode));
-                drs = userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'", UserCol.group_code, EscapeFilterValue(groupCode));
+                drs = userTable.Select(expression);
 
                 if (drs.Length != 0)
                 {
@@ -143,8 +143,8 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
 
             try
             {
-                string expressrion = string.Format("{0}='{1}'",  UserCol.user_id, EscapeFilterValue(userid));
-                drs = userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'",  UserCol.user_id, EscapeFilterValue(userid));
+                drs = userTable.Select(expression);
 
                 if (drs.Length != 0)
                 {
@@ -167,8 +167,8 @@ namespace winEVVORIOEx.IXTEZO.STM_SERVICE
 
             try
             {
-                string expressrion = string.Format("{0}='{1}'",  UserCol.user_id, EscapeFilterValue(userid));
-                drs = userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'",  UserCol.user_id, EscapeFilterValue(userid));
+                drs = userTable.Select(expression);
 
                 if (drs.Length != 0)
                 {

@@ -46,8 +46,8 @@ namespace winEVVORIOEx.IXTEZO.STM_USER
             try
             {
                 DataRow[] drs = null;
-                string expressrion = string.Format("{0}='{1}'", BeatServiceSection.UserCol.user_id, BeatServiceSection.EscapeFilterValue(userid));
-                drs = BeatServiceSection.hBeatServiceSection.userTable.Select(expressrion);
+                string expression = string.Format("{0}='{1}'", BeatServiceSection.UserCol.user_id, BeatServiceSection.EscapeFilterValue(userid));
+                drs = BeatServiceSection.hBeatServiceSection.userTable.Select(expression);
 
                 if (drs != null)
                 {
@@ -201,7 +201,7 @@ namespace winEVVORIOEx.IXTEZO.STM_USER
 
                 BeatServiceSection.hBeatServiceSection.ClearUser(wsid);
 
-                BeatServiceNotiCall.Noit_Close(wsid);
+                BeatServiceNotiCall.Noti_Close(wsid);
 
                 BeatCmd.hBeatCmd.CloseWS(wsid);
             }

@@ -44,9 +44,9 @@ namespace winEVVORIOEx.LIB.LOG
         {
             try
             {
-                String folerName = saveFolder + "\\" + saveName;
+                String folderName = saveFolder + "\\" + saveName;
 
-                String path1 = folerName + "\\" + saveName + "_" + DateTime.Today.ToString("yyyy_MM_dd") + ".log";
+                String path1 = folderName + "\\" + saveName + "_" + DateTime.Today.ToString("yyyy_MM_dd") + ".log";
                 FileInfo fi = new FileInfo(path1);
                 if (!fi.Exists)
                 {

@@ -42,7 +42,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 		#region BeatInspect.method
 		public void Load()
 		{
-			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect Load");
+			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect Load");
 			this.autoEvent.Set();
 
 			this.inspectProcess.Load();
@@ -63,7 +63,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 
 			this.inspectThread = new System.Threading.Thread(this.inspectThreadCall);
 			this.inspectThread.Start();
-			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect Load end");
+			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect Load end");
 		}
 		public bool IsVerCheck(string targetkey, string xmlVer)
 		{
@@ -148,7 +148,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 		}
 		public bool InspectEx()
 		{
-			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx");
+			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx");
 			bool nResult = false;
 			this.autoEvent.WaitOne();
 			try
@@ -192,10 +192,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 			}
 			catch (Exception e)
 			{
-				WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx " + e.Message);
+				WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx " + e.Message);
 			}
 			this.autoEvent.Set();
-			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx end");
+			WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatInspect InspectEx end");
 			return nResult;
 		} 
         #endregion

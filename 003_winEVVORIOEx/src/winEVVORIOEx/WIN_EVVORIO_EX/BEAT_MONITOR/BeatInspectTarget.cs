@@ -19,7 +19,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             public bool bReportToServer = false;     //서버에 로그 보고여부
             public bool bStopPlaying = false;     //재생 중지 여부
             public bool bKillProcess = false;     //프로세스 종료 여부
-            public bool bCaseSentensive = false;     //대소문자 구분 여부
+            public bool bCaseSensitive = false;     //대소문자 구분 여부
             public string value = "";            // 대상 값
             public string description = "";            // 기능 설명
             public string idx = "";            // idx
@@ -31,7 +31,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             public bool bReportToServer = false;     //서버에 로그 보고여부
             public bool bStopPlaying = false;     //재생 중지 여부
             public bool bKillProcess = false;     //프로세스 종료 여부
-            public bool bCaseSentensive = false;     //대소문자 구분 여부
+            public bool bCaseSensitive = false;     //대소문자 구분 여부
             public string id = "";            // 대상 id
             public string value = "";            // 대상 값
             public string description = "";            // 기능 설명
@@ -47,7 +47,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             public bool bReportToServer = false;     //서버에 로그 보고여부
             public bool bStopPlaying = false;     //재생 중지 여부
             public bool bKillProcess = false;     //프로세스 종료 여부
-            public bool bCaseSentensive = false;     //대소문자 구분 여부
+            public bool bCaseSensitive = false;     //대소문자 구분 여부
             public string message = "";            // 경고 메시지
             public string allowPlay = "";            // 재생 여부
             public List<Exceptions> exceptionsList = new List<Exceptions>();
@@ -87,7 +87,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
 
         public void LoadXML(string xmlText)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "LoadXML");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "LoadXML");
 
             try
             {
@@ -118,11 +118,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             }
             catch(Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, e.Message);
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, xmlText);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, xmlText);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "LoadXML end");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "LoadXML end");
         }
 
         public Item GetItem(item_type eType)
@@ -196,7 +196,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 item.bReportToServer = element.Attributes["reportToServer"] == null ? false : element.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                 item.bStopPlaying = element.Attributes["stopPlaying"] == null ? false : element.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                 item.bKillProcess = element.Attributes["killProcess"] == null ? false : element.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                item.bCaseSentensive = element.Attributes["caseSentensive"] == null ? false : element.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                item.bCaseSensitive = element.Attributes["caseSentensive"] == null ? false : element.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                 foreach (XmlNode node in element)
                 {
@@ -216,7 +216,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                                 exceptions.bReportToServer = exceptionsNode.Attributes["reportToServer"] == null ? item.bReportToServer : exceptionsNode.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                                 exceptions.bStopPlaying = exceptionsNode.Attributes["stopPlaying"] == null ? item.bStopPlaying : exceptionsNode.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                                 exceptions.bKillProcess = exceptionsNode.Attributes["killProcess"] == null ? item.bKillProcess : exceptionsNode.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                                exceptions.bCaseSentensive = exceptionsNode.Attributes["caseSentensive"] == null ? item.bCaseSentensive : exceptionsNode.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                                exceptions.bCaseSensitive = exceptionsNode.Attributes["caseSentensive"] == null ? item.bCaseSensitive : exceptionsNode.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                                 item.exceptionsList.Add(exceptions);
                             }
@@ -235,7 +235,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                             entry.bReportToServer = node.Attributes["reportToServer"] == null ? item.bReportToServer : node.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                             entry.bStopPlaying = node.Attributes["stopPlaying"] == null ? item.bStopPlaying : node.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                             entry.bKillProcess = node.Attributes["killProcess"] == null ? item.bKillProcess : node.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                            entry.bCaseSentensive = node.Attributes["caseSentensive"] == null ? item.bCaseSentensive : node.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                            entry.bCaseSensitive = node.Attributes["caseSentensive"] == null ? item.bCaseSensitive : node.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                             item.entryList.Add(entry);
                         }
@@ -270,7 +270,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 item.bReportToServer = element.Attributes["reportToServer"] == null ? false : element.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                 item.bStopPlaying = element.Attributes["stopPlaying"] == null ? false : element.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                 item.bKillProcess = element.Attributes["killProcess"] == null ? false : element.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                item.bCaseSentensive = element.Attributes["caseSentensive"] == null ? false : element.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                item.bCaseSensitive = element.Attributes["caseSentensive"] == null ? false : element.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                 foreach (XmlNode node in element)
                 {
@@ -290,7 +290,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                                 exceptions.bReportToServer = exceptionsNode.Attributes["reportToServer"] == null ? item.bReportToServer : exceptionsNode.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                                 exceptions.bStopPlaying = exceptionsNode.Attributes["stopPlaying"] == null ? item.bStopPlaying : exceptionsNode.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                                 exceptions.bKillProcess = exceptionsNode.Attributes["killProcess"] == null ? item.bKillProcess : exceptionsNode.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                                exceptions.bCaseSentensive = exceptionsNode.Attributes["caseSentensive"] == null ? item.bCaseSentensive : exceptionsNode.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                                exceptions.bCaseSensitive = exceptionsNode.Attributes["caseSentensive"] == null ? item.bCaseSensitive : exceptionsNode.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                                 if (itemDic.ContainsKey(item_type.WindowTitles.ToString())) itemDic[item_type.WindowTitles.ToString()].exceptionsList.Add(exceptions);
                                 if (itemDic.ContainsKey(item_type.WindowClasses.ToString())) itemDic[item_type.WindowClasses.ToString()].exceptionsList.Add(exceptions);
@@ -315,7 +315,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                             entry.bReportToServer = node.Attributes["reportToServer"] == null ? item.bReportToServer : node.Attributes["reportToServer"].Value.ToString() == "yes" ? true : false;
                             entry.bStopPlaying = node.Attributes["stopPlaying"] == null ? item.bStopPlaying : node.Attributes["stopPlaying"].Value.ToString() == "yes" ? true : false;
                             entry.bKillProcess = node.Attributes["killProcess"] == null ? item.bKillProcess : node.Attributes["killProcess"].Value.ToString() == "yes" ? true : false;
-                            entry.bCaseSentensive = node.Attributes["caseSentensive"] == null ? item.bCaseSentensive : node.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
+                            entry.bCaseSensitive = node.Attributes["caseSentensive"] == null ? item.bCaseSensitive : node.Attributes["caseSentensive"].Value.ToString() == "yes" ? true : false;
 
                             if (itemDic.ContainsKey(item_type.WindowTitles.ToString())) itemDic[item_type.WindowTitles.ToString()].entryList.Add(entry);
                             if (itemDic.ContainsKey(item_type.WindowClasses.ToString())) itemDic[item_type.WindowClasses.ToString()].entryList.Add(entry);
@@ -351,7 +351,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             entry.bReportToServer = true;
             entry.bStopPlaying = false;
             entry.bKillProcess = true;
-            entry.bCaseSentensive = false;
+            entry.bCaseSensitive = false;
 
             if (itemDic.ContainsKey(eType.ToString()))
             {
@@ -374,7 +374,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 entry.bReportToServer = true;
                 entry.bStopPlaying = false;
                 entry.bKillProcess = true;
-                entry.bCaseSentensive = false;
+                entry.bCaseSensitive = false;
 
                 itemDic[item_type.ExeFiles.ToString()].entryList.Add(entry);
             }
@@ -392,7 +392,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 entry.bReportToServer = true;
                 entry.bStopPlaying = false;
                 entry.bKillProcess = true;
-                entry.bCaseSentensive = false;
+                entry.bCaseSensitive = false;
 
                 itemDic[item_type.WindowTitles.ToString()].entryList.Add(entry);
             }
@@ -410,7 +410,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 entry.bReportToServer = true;
                 entry.bStopPlaying = false;
                 entry.bKillProcess = true;
-                entry.bCaseSentensive = false;
+                entry.bCaseSensitive = false;
 
                 itemDic[item_type.Properties.ToString()].entryList.Add(entry);
             }
@@ -428,7 +428,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                 entry.bReportToServer = true;
                 entry.bStopPlaying = false;
                 entry.bKillProcess = true;
-                entry.bCaseSentensive = false;
+                entry.bCaseSensitive = false;
 
                 itemDic[item_type.Controls.ToString()].entryList.Add(entry);
             }
@@ -450,7 +450,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             exceptions.bReportToServer = false;
             exceptions.bStopPlaying = false;
             exceptions.bKillProcess = false;
-            exceptions.bCaseSentensive = false;
+            exceptions.bCaseSensitive = false;
 
 
             if (itemDic.ContainsKey(item_type.WindowTitles.ToString()))
@@ -511,7 +511,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                     }
                     catch (Exception e)
                     {
-                        BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "다운로드 중 오류 발생: " + e.Message);
+                        BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "다운로드 중 오류 발생: " + e.Message);
                     }
                 }
             }

@@ -153,7 +153,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                         var jo = new Newtonsoft.Json.Linq.JObject();
                         jo.Add("command", "noti.beatcommand.monitor");
                         jo.Add("errorcode", "0");
-                        jo.Add("netryName", detectedNoti.netryName );
+                        jo.Add("netryName", detectedNoti.entryName );
                         jo.Add("value", detectedNoti.value);
                         jo.Add("description", detectedNoti.description);
                         jo.Add("message", detectedNoti.message);
@@ -161,7 +161,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                         jo.Add("ReportToServer", detectedNoti.bReportToServer);
                         jo.Add("StopPlaying", true);
                         jo.Add("KillProcess", detectedNoti.bKillProcess);
-                        jo.Add("CaseSentensive", detectedNoti.bCaseSentensive);
+                        jo.Add("CaseSentensive", detectedNoti.bCaseSensitive);
                         jo.Add("filePath", detectedNoti.filePath);
                         jo.Add("allowPlay", detectedNoti.allowPlay);
                         jo.Add("idx", detectedNoti.idx);
@@ -182,7 +182,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                     }
                     catch (Exception ex)
                     {
-                        WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatMonitor stopPlaying " + ex.Message);
+                        WIN_EVVORIO_EX.LOG.BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.error, "BeatMonitor stopPlaying " + ex.Message);
                     }
                     BeatProtocol.hBeatProtocol.mediaDataList.UserUnLock();
                 }
@@ -197,7 +197,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                             var requestObj = new BeatRequest_CaptureLog();
 
                             string payload = "";
-                            payload += $"netryName : {detectedNoti.netryName}";
+                            payload += $"netryName : {detectedNoti.entryName}";
                             payload += $", value : {detectedNoti.value}";
                             payload += $", description : {detectedNoti.description}";
                             payload += $", message : {detectedNoti.message}";
@@ -205,7 +205,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
                             payload += $", ReportToServer : {detectedNoti.bReportToServer.ToString()}";
                             payload += $", StopPlaying : {detectedNoti.bStopPlaying.ToString()}";
                             payload += $", KillProcess : {detectedNoti.bKillProcess.ToString()}";
-                            payload += $", CaseSentensive : {detectedNoti.bCaseSentensive.ToString()}";
+                            payload += $", CaseSentensive : {detectedNoti.bCaseSensitive.ToString()}";
                             payload += $", allowPlay : {detectedNoti.allowPlay}";
                             payload += $", idx : {detectedNoti.idx}";
                             payload += $", filePath : {detectedNoti.filePath}";

@@ -6,7 +6,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
     {
         public class detectedNoti
         {
-            public string netryName;
+            public string entryName;
             public string filePath;
             public string fileName;
             public string titleName;
@@ -17,7 +17,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             public bool bReportToServer;
             public bool bStopPlaying;
             public bool bKillProcess;
-            public bool bCaseSentensive;
+            public bool bCaseSensitive;
             public string allowPlay;
             public string idx;
             public bool bCheckKillProcess;
@@ -52,10 +52,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             detectedInfo.bStopPlaying = detectedNoti.bStopPlaying;
             detectedInfo.bKillProcess = detectedNoti.bKillProcess;
             detectedInfo.bCheckKillProcess = detectedNoti.bCheckKillProcess;
-            detectedInfo.bCaseSentensive = detectedNoti.bCaseSentensive;
+            detectedInfo.bCaseSensitive = detectedNoti.bCaseSensitive;
             detectedInfo.allowPlay = detectedNoti.allowPlay;
             detectedInfo.idx = detectedNoti.idx;
-            detectedInfo.netryName = detectedNoti.netryName;
+            detectedInfo.entryName = detectedNoti.entryName;
             detectedInfo.filePath = detectedNoti.filePath;
             detectedInfo.fileName = detectedNoti.fileName;
             detectedInfo.titleName = detectedNoti.titleName;

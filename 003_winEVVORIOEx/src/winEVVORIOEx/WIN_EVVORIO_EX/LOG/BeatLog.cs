@@ -51,7 +51,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.LOG
 			}
 			return nResult;
 		}
-		public void WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type eType, string str)
+		public void WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type eType, string str)
 		{
 			if (this.IsLogSave() == false)	{ return; }
 			this.sysLog.AddLog(eType, "sys", str);

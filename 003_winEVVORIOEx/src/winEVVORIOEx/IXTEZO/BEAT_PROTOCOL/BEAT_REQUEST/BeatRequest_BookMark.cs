@@ -56,7 +56,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
         public In_data inData = new In_data();
         public out_data outData = new out_data();
 
-        public BeatProtocol.BeatResultError MaketPacket(string mkey)
+        public BeatProtocol.BeatResultError MakePacket(string mkey)
         {
             BeatProtocol.BeatResultError error = new BeatProtocol.BeatResultError();
 

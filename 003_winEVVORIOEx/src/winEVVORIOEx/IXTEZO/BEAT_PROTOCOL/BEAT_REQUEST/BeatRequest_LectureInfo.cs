@@ -82,7 +82,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
         public List<out_data> outData = new List<out_data>();
 
 
-        public BeatProtocol.BeatResultError MaketPacket(string mkey)
+        public BeatProtocol.BeatResultError MakePacket(string mkey)
         {
             BeatProtocol.BeatResultError error = new BeatProtocol.BeatResultError();
 

@@ -84,7 +84,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
 
         public BeatRequest_PlayLog() { }
 
-        public BeatProtocol.BeatResultError MaketPacket(string mkey, BeatRequestType.playlog_type ePlayLog)
+        public BeatProtocol.BeatResultError MakePacket(string mkey, BeatRequestType.playlog_type ePlayLog)
 		{
             BeatProtocol.BeatResultError result = new BeatProtocol.BeatResultError();
 
@@ -146,7 +146,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
                 mediaData.mediaInfo.ePlayLogAction = BeatRequestType.playlog_type.start;
 
                 inData.finalMediaTime = 0;
-                inData.lastMediaTime = (int)mediaData.mediaPlayTimeInfo.movieLastTime;
+                inData.lastMediaTime = mediaData.mediaPlayTimeInfo.movieLastTime;
 
                 inData.playedMediaTime = 0;
                 inData.playedTime = 0;
@@ -157,12 +157,12 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
             else if (ePlayLog == BeatRequestType.playlog_type.update)
             {
                 mediaData.mediaInfo.ePlayLogAction = BeatRequestType.playlog_type.update;
-                inData.finalMediaTime = (int)mediaData.mediaPlayTimeInfo.movieLastTime;
-                inData.lastMediaTime = (int)mediaData.mediaPlayTimeInfo.lastMediaTime;
+                inData.finalMediaTime = mediaData.mediaPlayTimeInfo.movieLastTime;
+                inData.lastMediaTime = mediaData.mediaPlayTimeInfo.lastMediaTime;
 
-                inData.playedMediaTime = (int)mediaData.mediaPlayTimeInfo.playedMediaTime;
+                inData.playedMediaTime = mediaData.mediaPlayTimeInfo.playedMediaTime;
 
-                inData.playedTime = (int)mediaData.mediaPlayTimeInfo.playedTime;
+                inData.playedTime = mediaData.mediaPlayTimeInfo.playedTime;
                 inData.playLog = mediaData.mediaPlayTimeInfo.playLog;
                 inData.playLogSave = "true";
 
@@ -177,17 +177,17 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.BEAT_REQUEST
             {
                 mediaData.mediaInfo.ePlayLogAction = BeatRequestType.playlog_type.finish;
 
-                inData.finalMediaTime = (int)mediaData.mediaPlayTimeInfo.movieLastTime;
+                inData.finalMediaTime = mediaData.mediaPlayTimeInfo.movieLastTime;
 
                 if (mediaData.mediaPlayTimeInfo.movieLastTime == 0)
                 {
-                    inData.finalMediaTime = (int)mediaData.mediaPlayTimeInfo.lastMediaTime;
+                    inData.finalMediaTime = mediaData.mediaPlayTimeInfo.lastMediaTime;
                 }
-                inData.lastMediaTime = (int)mediaData.mediaPlayTimeInfo.lastMediaTime;
+                inData.lastMediaTime = mediaData.mediaPlayTimeInfo.lastMediaTime;
 
-                inData.playedMediaTime = (int)mediaData.mediaPlayTimeInfo.playedMediaTime;
+                inData.playedMediaTime = mediaData.mediaPlayTimeInfo.playedMediaTime;
 
-                inData.playedTime = (int)mediaData.mediaPlayTimeInfo.playedTime;
+                inData.playedTime = mediaData.mediaPlayTimeInfo.playedTime;
                 inData.playLog = mediaData.mediaPlayTimeInfo.playLog;
                 inData.playLogSave = "true";
 

@@ -23,7 +23,7 @@ namespace winEVVORIOEx.IXTEZO.BEAT_PROTOCOL.Request_Packet
 
         public BeatRequest_PlayerInfo() { }
 
-        public BeatProtocol.BeatResultError MaketPacket(string mkey) {
+        public BeatProtocol.BeatResultError MakePacket(string mkey) {
             BeatProtocol.BeatResultError result = new BeatProtocol.BeatResultError();
 
             inData.appVersion = BeatProtocol.hBeatProtocol.commonData.appData.appVersion;

@@ -27,7 +27,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect()
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_BrowserCapture ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_BrowserCapture ");
 
             bool bInspect = false;
 
@@ -41,7 +41,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                     notiData.value = siBrowserCapture.checkString;
                     notiData.description = "브라우저 화면 공유";
                     notiData.bStopPlaying = true;
-                    notiData.netryName = "BrowserCapture";
+                    notiData.entryName = "BrowserCapture";
                     BeatMonitorNoti.Noti_Monitor(ref notiData);
 
                     bInspect = true;
@@ -49,10 +49,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_BrowserCapture " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_BrowserCapture " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_BrowserCapture end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_BrowserCapture end ");
             return bInspect;
         }
     }

@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_BrowserExtensions ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_BrowserExtensions ");
 
             bool bInspect = false;
 
@@ -55,10 +55,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_BrowserExtensions " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_BrowserExtensions " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_BrowserExtensions end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_BrowserExtensions end ");
             return bInspect;
         }
     }

@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect()
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_GameBar ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_GameBar ");
 
             bool bInspect = false;
 
@@ -47,10 +47,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_GameBar " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_GameBar " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_GameBar end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_GameBar end ");
             return bInspect;
         }
     }

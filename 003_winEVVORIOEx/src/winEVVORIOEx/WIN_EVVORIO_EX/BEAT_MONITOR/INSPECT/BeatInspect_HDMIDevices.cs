@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_HDMIDevices ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_HDMIDevices ");
 
             bool bInspect = false;
 
@@ -57,10 +57,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_HDMIDevices " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_HDMIDevices " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_HDMIDevices end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_HDMIDevices end ");
             return bInspect;
         }
     }

@@ -27,7 +27,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_IpAddresss ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_IpAddresss ");
 
             bool bInspect = false;
 
@@ -52,10 +52,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_IpAddresss " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_IpAddresss " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_IpAddresss end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_IpAddresss end ");
             return bInspect;
         }
     }

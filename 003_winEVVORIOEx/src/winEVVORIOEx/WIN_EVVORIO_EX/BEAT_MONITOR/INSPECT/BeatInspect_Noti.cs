@@ -15,9 +15,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             notiData.bReportToServer = targetEntry.bReportToServer;
             notiData.bStopPlaying = targetEntry.bStopPlaying;
             notiData.bKillProcess = targetEntry.bKillProcess;
-            notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+            notiData.bCaseSensitive = targetEntry.bCaseSensitive;
             notiData.allowPlay = targetEntry.allowPlay;
-            notiData.netryName = eType.ToString();
+            notiData.entryName = eType.ToString();
             notiData.process_id = processId;
             notiData.process_name = processName;
             BeatMonitorNoti.Noti_Monitor(ref notiData);

@@ -25,7 +25,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_Properties ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_Properties ");
 
             bool bInspect = false;
             BeatInspectTarget.Item targetItem = target.GetItem(BeatInspectTarget.item_type.Properties);
@@ -79,9 +79,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         notiData.bReportToServer = targetEntry.bReportToServer;
                         notiData.bStopPlaying = targetEntry.bStopPlaying;
                         notiData.bKillProcess = targetEntry.bKillProcess;
-                        notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                        notiData.bCaseSensitive = targetEntry.bCaseSensitive;
                         notiData.allowPlay = targetEntry.allowPlay;
-                        notiData.netryName = BeatInspectTarget.item_type.Properties.ToString();
+                        notiData.entryName = BeatInspectTarget.item_type.Properties.ToString();
 
                         notiData.filePath = matchProcessList[i].path;
                         notiData.fileName = matchProcessList[i].fileName;
@@ -100,7 +100,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                 }
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_Properties end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_Properties end ");
             return bInspect;
         }
     }

@@ -25,7 +25,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_Signers  ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_Signers  ");
 
             bool bInspect = false;
             BeatInspectTarget.Item targetItem = target.GetItem(BeatInspectTarget.item_type.Signers);
@@ -76,9 +76,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         notiData.bReportToServer = targetEntry.bReportToServer;
                         notiData.bStopPlaying = targetEntry.bStopPlaying;
                         notiData.bKillProcess = targetEntry.bKillProcess;
-                        notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                        notiData.bCaseSensitive = targetEntry.bCaseSensitive;
                         notiData.allowPlay = targetEntry.allowPlay;
-                        notiData.netryName = BeatInspectTarget.item_type.Signers.ToString();
+                        notiData.entryName = BeatInspectTarget.item_type.Signers.ToString();
 
                         notiData.filePath = matchProcessList[i].path;
                         notiData.fileName = matchProcessList[i].fileName;
@@ -98,7 +98,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                 }
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_Signers end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_Signers end ");
             return bInspect;
         }
     }

@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles ");
 
             bool bInspect = false;
             BeatInspectTarget.Item targetItem = target.GetItem(BeatInspectTarget.item_type.TerminalExeFiles);
@@ -81,11 +81,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         notiData.bReportToServer = targetEntry.bReportToServer;
                         notiData.bStopPlaying = targetEntry.bStopPlaying;
                         notiData.bKillProcess = targetEntry.bKillProcess;
-                        notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                        notiData.bCaseSensitive = targetEntry.bCaseSensitive;
                         notiData.allowPlay = targetEntry.allowPlay;
                         notiData.process_id = matchProcessList[i].processId.ToString();
                         notiData.process_name = matchProcessList[i].name;
-                        notiData.netryName = BeatInspectTarget.item_type.TerminalExeFiles.ToString();
+                        notiData.entryName = BeatInspectTarget.item_type.TerminalExeFiles.ToString();
                         BeatMonitorNoti.Noti_Monitor(ref notiData);
                     }
 
@@ -98,7 +98,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                 }
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_TerminalExeFiles end ");
             return bInspect;
         }
     }

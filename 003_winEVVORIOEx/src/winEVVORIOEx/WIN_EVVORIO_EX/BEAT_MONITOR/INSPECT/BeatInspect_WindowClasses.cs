@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowClasses ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_WindowClasses ");
 
             bool bInspect = false;
 
@@ -54,19 +54,19 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                             {
 
                                 ///예외처리
-                                bool bExcption = false;
+                                bool bException = false;
                                 foreach (var exceptionEntry in targetItem.exceptionsList)
                                 {
                                     string sException = exceptionEntry.value;
                                     if (StringCommon.ContainCheck(tmpWindowItem.className, sException) == true)
                                     {
-                                        bExcption = true;
+                                        bException = true;
                                         break;
                                     }
                                 }
 
                                 ///예외처리자이면 계속
-                                if (bExcption == true)
+                                if (bException == true)
                                 {
                                     bInspect = false;
                                 }
@@ -86,11 +86,11 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                                     notiData.bReportToServer = targetEntry.bReportToServer;
                                     notiData.bStopPlaying = targetEntry.bStopPlaying;
                                     notiData.bKillProcess = targetEntry.bKillProcess;
-                                    notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                                    notiData.bCaseSensitive = targetEntry.bCaseSensitive;
                                     notiData.allowPlay = targetEntry.allowPlay;
                                     notiData.process_id = tmpWindowItem.processId.ToString();
                                     notiData.process_name = tmpWindowItem.titleName;
-                                    notiData.netryName = BeatInspectTarget.item_type.WindowClasses.ToString();
+                                    notiData.entryName = BeatInspectTarget.item_type.WindowClasses.ToString();
                                     BeatMonitorNoti.Noti_Monitor(ref notiData);
 
                                     break;
@@ -107,10 +107,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_WindowClasses " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_WindowClasses " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowClasses end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_WindowClasses end ");
             return bInspect;
         }
     }

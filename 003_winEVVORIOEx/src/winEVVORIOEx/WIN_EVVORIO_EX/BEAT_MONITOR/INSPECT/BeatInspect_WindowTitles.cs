@@ -28,7 +28,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
 
         public bool Inspect(BeatInspectTarget target)
         {
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles ");
 
             bool bInspect = false;
 
@@ -53,19 +53,19 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                             if (bInspect == true)
                             {
                                 //예외 처리
-                                bool bExcption = false;
+                                bool bException = false;
                                 foreach (BeatInspectTarget.Exceptions exceptionEntry in targetItem.exceptionsList)
                                 {
                                     string sException = exceptionEntry.value;
                                     if (StringCommon.ContainCheck(tmpWindowItem.titleName, sException) == true)
                                     {
-                                        bExcption = true;
+                                        bException = true;
                                         break;
                                     }
                                 }
 
                                 ///예외처리자이면 계속
-                                if (bExcption == true)
+                                if (bException == true)
                                 {
                                     bInspect = false;
                                 }
@@ -85,9 +85,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                                     notiData.bReportToServer = targetEntry.bReportToServer;
                                     notiData.bStopPlaying = targetEntry.bStopPlaying;
                                     notiData.bKillProcess = targetEntry.bKillProcess;
-                                    notiData.bCaseSentensive = targetEntry.bCaseSentensive;
+                                    notiData.bCaseSensitive = targetEntry.bCaseSensitive;
                                     notiData.allowPlay = targetEntry.allowPlay;
-                                    notiData.netryName = BeatInspectTarget.item_type.WindowTitles.ToString();
+                                    notiData.entryName = BeatInspectTarget.item_type.WindowTitles.ToString();
                                     notiData.process_id = tmpWindowItem.processId.ToString();
                                     notiData.process_name = tmpWindowItem.titleName;
                                     BeatMonitorNoti.Noti_Monitor(ref notiData);
@@ -110,10 +110,10 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatInspect_WindowTitles " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatInspect_WindowTitles " + e.Message);
             }
 
-            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles end ");
+            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, "BeatInspect_WindowTitles end ");
             return bInspect;
         }
     }

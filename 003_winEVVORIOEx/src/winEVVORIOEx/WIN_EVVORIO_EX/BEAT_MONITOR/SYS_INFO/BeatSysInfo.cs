@@ -33,7 +33,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 
         public void Load()
         {
-            BeatLog.hBeatLog.WirteSysLog(LIB.LOG.GeneralLog.type.message, "BeatSysInfo Load");
+            BeatLog.hBeatLog.WriteSysLog(LIB.LOG.GeneralLog.type.message, "BeatSysInfo Load");
             siProcess.Load();
             siWindow.Load();
             siHdmi.Load();
@@ -42,7 +42,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             siBrowserExtensions.Load();
             siBrowserCapture.Load();
             siShellScripts.Load();
-            BeatLog.hBeatLog.WirteSysLog(LIB.LOG.GeneralLog.type.message, "BeatSysInfo Load End");
+            BeatLog.hBeatLog.WriteSysLog(LIB.LOG.GeneralLog.type.message, "BeatSysInfo Load End");
         }
 
         public void RefreshEnumWindow()

@@ -61,7 +61,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             }
             catch (Exception e)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysinfo_Windows RefreshEnumWindow " + e.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysinfo_Windows RefreshEnumWindow " + e.Message);
             }
 
             windowsRoot = root;

@@ -36,17 +36,17 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             {
                 if(tcpConnInfo.State == TcpState.Established)
                 {
-                    NetstatData deta = new NetstatData();
+                    NetstatData data = new NetstatData();
 
-                    deta.localAddr = tcpConnInfo.LocalEndPoint.Address.ToString();
-                    deta.localPort = tcpConnInfo.LocalEndPoint.Port;
+                    data.localAddr = tcpConnInfo.LocalEndPoint.Address.ToString();
+                    data.localPort = tcpConnInfo.LocalEndPoint.Port;
 
-                    deta.remoteAddr = tcpConnInfo.RemoteEndPoint.Address.ToString();
-                    deta.remotePort = tcpConnInfo.RemoteEndPoint.Port;
+                    data.remoteAddr = tcpConnInfo.RemoteEndPoint.Address.ToString();
+                    data.remotePort = tcpConnInfo.RemoteEndPoint.Port;
 
-                    deta.state = tcpConnInfo.State;
+                    data.state = tcpConnInfo.State;
 
-                    dataList.Add(deta);
+                    dataList.Add(data);
                     Console.WriteLine(tcpConnInfo.RemoteEndPoint.Address.ToString());
                 }
             }

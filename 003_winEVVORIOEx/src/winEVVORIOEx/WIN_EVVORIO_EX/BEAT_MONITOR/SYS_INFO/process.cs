@@ -275,7 +275,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             }
             catch (Exception ex)
             {
-                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process FindProcess_FileName : " + targetValue + " " + ex.Message);
+                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process FindProcess_FileName : " + targetValue + " " + ex.Message);
             }
 
             indexEvent.Set();
@@ -525,7 +525,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                                 curr.versionInfo.verifyResult = "";
                                 curr.versionInfo.verifySignerName = "";
 
-                                BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.message, " process : " + theprocess.ProcessName);
+                                BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.message, " process : " + theprocess.ProcessName);
 
                                 try
                                 {
@@ -552,53 +552,53 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                                 }
                                 catch (CryptographicException ex)
                                 {
-                                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process CryptographicException Signer : " + theprocess.ProcessName + " " + ex.Message);
+                                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process CryptographicException Signer : " + theprocess.ProcessName + " " + ex.Message);
                                 }
                                 catch (Exception ex)
                                 {
-                                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Exception Signer : " + theprocess.ProcessName + " " + ex.Message);
+                                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Exception Signer : " + theprocess.ProcessName + " " + ex.Message);
                                 }
                                 IndexAdd_Process(curr);
                             }
                         }
                         catch (NotSupportedException ex)
                         {
-                            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process NotSupportedException exceptionsList add : " + theprocess.ProcessName);
+                            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process NotSupportedException exceptionsList add : " + theprocess.ProcessName);
                             exceptionsList.Add(theprocess.ProcessName);
                         }
                         catch (InvalidOperationException ex)
                         {
-                            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process InvalidOperationException exceptionsList add : " + theprocess.ProcessName);
+                            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process InvalidOperationException exceptionsList add : " + theprocess.ProcessName);
                             exceptionsList.Add(theprocess.ProcessName);
                         }
                         catch (Win32Exception ex)
                         {
-                            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Win32Exception exceptionsList add : " + theprocess.ProcessName + ex.Message);
+                            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Win32Exception exceptionsList add : " + theprocess.ProcessName + ex.Message);
                             IndexDel_Process(theprocess.Id);
                             processDic.Remove(theprocess.Id);
                         }
                         catch(NullReferenceException ex)
                         {
-                            BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process NullReferenceException exceptionsList add : " + theprocess.ProcessName);
+                            BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process NullReferenceException exceptionsList add : " + theprocess.ProcessName);
                             exceptionsList.Add(theprocess.ProcessName);
                         }
                     } 
                 }
                 catch (NotSupportedException ex)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics NotSupportedException : " + ex.Message);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics NotSupportedException : " + ex.Message);
                 }
                 catch (InvalidOperationException ex)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics InvalidOperationException : " + ex.Message);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics InvalidOperationException : " + ex.Message);
                 }
                 catch (Win32Exception ex)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics Win32Exception : " + ex.Message);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics Win32Exception : " + ex.Message);
                 }
                 catch(NullReferenceException ex)
                 {
-                    BeatLog.hBeatLog.WirteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics NullReferenceException : " + ex.Message);
+                    BeatLog.hBeatLog.WriteSysLog(GeneralLog.type.error, "BeatSysInfo_Process Diagnostics NullReferenceException : " + ex.Message);
                 }
             }
 

@@ -27,7 +27,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL.BEAT_REQUEST
 		public bool DownloadVer(string monitorListUrl, ref string monitorVer)
 		{
 			bool nResult = false;
-			BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer");
+			BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer");
 			try
 			{
 				string url = monitorListUrl.Replace(".txt", "");
@@ -42,15 +42,15 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL.BEAT_REQUEST
 			}
 			catch (Exception e)
 			{
-				BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer " + e.Message);
+				BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer " + e.Message);
 			}
-			BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer end");
+			BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList DownloadVer end");
 			return nResult;
 		}
 		public bool Download(string monitorListUrl)
 		{
 			bool nResult = false;
-			BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download");
+			BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download");
 			try
 			{
 				BeatRequest request = new BeatRequest();
@@ -92,9 +92,9 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_PROTOCOL.BEAT_REQUEST
 			}
 			catch (Exception e)
 			{
-				BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download " + e.Message);
+				BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download " + e.Message);
 			}
-			BeatLog.hBeatLog.WirteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download end");
+			BeatLog.hBeatLog.WriteSysLog(winEVVORIOEx.LIB.LOG.GeneralLog.type.message, "BeatRequest_MonitorList Download end");
 			return nResult;
 		}
         #endregion

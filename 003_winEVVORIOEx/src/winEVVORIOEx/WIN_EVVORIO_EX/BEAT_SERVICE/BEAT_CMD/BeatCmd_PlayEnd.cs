@@ -46,8 +46,8 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_SERVICE.BEAT_CMD
                 string played_rate = jsonCmd["played_rate"].ToString();
                 string movieLastTime = jsonCmd["movieLastTime"].ToString();
 
-                int played_time_val = (int)float.Parse(played_time); ;
-                int movieLastTime_val = (int)float.Parse(movieLastTime); ;
+                int played_time_val = (int)float.Parse(played_time);
+                int movieLastTime_val = (int)float.Parse(movieLastTime);
                 if (played_time_val < 0 || movieLastTime_val < 0)
                 {
                     result.result = "1";
