@@ -46,13 +46,13 @@ namespace winEVVORIOEx.LIB.LOG
             {
                 String folderName = saveFolder + "\\" + saveName;
 
-                String path1 = folderName + "\\" + saveName + "_" + DateTime.Today.ToString("yyyy_MM_dd") + ".log";
-                FileInfo fi = new FileInfo(path1);
+                String logPath = folderName + "\\" + saveName + "_" + DateTime.Today.ToString("yyyy_MM_dd") + ".log";
+                FileInfo fi = new FileInfo(logPath);
                 if (!fi.Exists)
                 {
                     //첫리그 생성할때
 
-                    using (StreamWriter sw = new StreamWriter(path1) )
+                    using (StreamWriter sw = new StreamWriter(logPath) )
                     {
                         //로그데이터 생성
                         string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;
@@ -65,7 +65,7 @@ namespace winEVVORIOEx.LIB.LOG
                 else
                 {
                     // 파일 있을때
-                    using (StreamWriter sw = File.AppendText(path1))
+                    using (StreamWriter sw = File.AppendText(logPath))
                     {
                         //로그데이터 생성
                         string text = "[" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "]" + "[" + name + "]" + "[" + eType.ToString() + "] " + str;

@@ -25,7 +25,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR
             public string process_id;
             public string process_name;
 
-            public string propertie_name;
+            public string property_name;
 
             public bool bVirtualCheck;
             public bool isVM;

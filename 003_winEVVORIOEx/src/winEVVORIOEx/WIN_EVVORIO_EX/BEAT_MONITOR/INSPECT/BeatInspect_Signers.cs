@@ -84,7 +84,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.INSPECT
                         notiData.fileName = matchProcessList[i].fileName;
                         notiData.process_id = matchProcessList[i].processId.ToString();
                         notiData.process_name = matchProcessList[i].name;
-                        notiData.propertie_name = matchProcessList[i].propertieName;
+                        notiData.property_name = matchProcessList[i].propertyName;
                         BeatMonitorNoti.Noti_Monitor(ref notiData);
                     }
 

@@ -127,7 +127,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             //모니터들만 열거
             Guid gClass = Guid.Empty;
             IntPtr hMonitorSet = Native.SetupDiGetClassDevs(
-                ref gClass, "DISPLAY", IntPtr.Zero, (4 | 2 ));
+                ref gClass, "DISPLAY", IntPtr.Zero, (Native.DIGCF_ALLCLASSES | Native.DIGCF_PRESENT));
 
             if (hMonitorSet.ToInt64() == Native.INVALID_HANDLE_VALUE)
             {

@@ -43,7 +43,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             public string cmdLine;
             public VersionInfo versionInfo = new VersionInfo();
             public List<Module> modulesList = new List<Module>();
-            public string propertieName = "";
+            public string propertyName = "";
         }
 
         public class ChildWindows

@@ -249,12 +249,12 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             List<BeatSysInfoItem.Process> retList = new List<BeatSysInfoItem.Process>();
             try
             {
-                string tmp1 = targetValue.Substring(0);
-                tmp1 = tmp1.Replace("*", "%");
-                tmp1 = tmp1.Replace("'", "''");
+                string likeValue = targetValue.Substring(0);
+                likeValue = likeValue.Replace("*", "%");
+                likeValue = likeValue.Replace("'", "''");
 
                 string selectQuery = string.Format("{0} LIKE '{1}' and type='{2}'",
-                    index_col.fileName.ToString(), tmp1,
+                    index_col.fileName.ToString(), likeValue,
                     process_type.process.ToString());
 
                 DataRow[] row = indexTable.Select(selectQuery);
@@ -283,15 +283,15 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
             return retList;
         }
 
-        public List<BeatSysInfoItem.Process> FindProcess_Propertie(string targetValue)
+        public List<BeatSysInfoItem.Process> FindProcess_Property(string targetValue)
         {
             indexEvent.WaitOne();
             List<BeatSysInfoItem.Process> retList = new List<BeatSysInfoItem.Process>();
             try
             {
-                string tmp1 = targetValue.Substring(0);
-                tmp1 = tmp1.Replace("*", "%");
-                tmp1 = tmp1.Replace("'", "''");
+                string likeValue = targetValue.Substring(0);
+                likeValue = likeValue.Replace("*", "%");
+                likeValue = likeValue.Replace("'", "''");
 
                 string selectQuery = "";
                 selectQuery += index_col.productName.ToString() + " LIKE '{0}' or ";
@@ -301,7 +301,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                 selectQuery += index_col.copyright.ToString() + " LIKE '{0}' or ";
                 selectQuery += index_col.origFilename.ToString() + " LIKE '{0}' or ";
                 selectQuery += index_col.internalName.ToString() + " LIKE '{0}' ";
-                selectQuery = string.Format(selectQuery, tmp1);
+                selectQuery = string.Format(selectQuery, likeValue);
 
                 DataRow[] row = indexTable.Select(selectQuery);
 
@@ -319,49 +319,49 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                     string name = row[i][index_col.name.ToString()].ToString();
                     string path = row[i][index_col.path.ToString()].ToString();
 
-                    string propertieName = "";
+                    string propertyName = "";
 
                     bool bfind = false;
                     if (StringCommon.ContainCheck(productName, targetValue))
                     {
                         bfind = true;
-                        propertieName = "productName";
+                        propertyName = "productName";
                     }
 
                     if (StringCommon.ContainCheck(companyName, targetValue))
                     {
                         bfind = true;
-                        propertieName = "companyName";
+                        propertyName = "companyName";
                     }
 
                     if (StringCommon.ContainCheck(fileDescription, targetValue))
                     {
                         bfind = true;
-                        propertieName = "fileDescription";
+                        propertyName = "fileDescription";
                     }
 
                     if (StringCommon.ContainCheck(fileVersion, targetValue))
                     {
                         bfind = true;
-                        propertieName = "fileVersion";
+                        propertyName = "fileVersion";
                     }
 
                     if (StringCommon.ContainCheck(copyright, targetValue))
                     {
                         bfind = true;
-                        propertieName = "copyright";
+                        propertyName = "copyright";
                     }
 
                     if (StringCommon.ContainCheck(origFilename, targetValue))
                     {
                         bfind = true;
-                        propertieName = "origFilename";
+                        propertyName = "origFilename";
                     }
 
                     if (StringCommon.ContainCheck(internalName, targetValue))
                     {
                         bfind = true;
-                        propertieName = "internalName";
+                        propertyName = "internalName";
                     }
                     
 
@@ -373,7 +373,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                         processItem.name = row[i][index_col.name.ToString()].ToString();
                         processItem.fileName = row[i][index_col.fileName.ToString()].ToString();
                         processItem.path = row[i][index_col.path.ToString()].ToString();
-                        processItem.propertieName = propertieName.ToString();
+                        processItem.propertyName = propertyName.ToString();
 
                         retList.Add(processItem);
                     }
@@ -398,13 +398,13 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
 
             try
             {
-                string tmp1 = targetValue.Substring(0);
-                tmp1 = tmp1.Replace("*", "%");
-                tmp1 = tmp1.Replace("'", "''");
+                string likeValue = targetValue.Substring(0);
+                likeValue = likeValue.Replace("*", "%");
+                likeValue = likeValue.Replace("'", "''");
 
                 string selectQuery = "";
                 selectQuery += index_col.verifySignerName.ToString() + " LIKE '{0}' ";
-                selectQuery = string.Format(selectQuery, tmp1);
+                selectQuery = string.Format(selectQuery, likeValue);
 
                 DataRow[] row = indexTable.Select(selectQuery);
 
@@ -417,19 +417,19 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                     string name = row[i][index_col.name.ToString()].ToString();
                     string path = row[i][index_col.path.ToString()].ToString();
 
-                    string propertieName = "";
+                    string propertyName = "";
 
                     bool bfind = false;
                     if (StringCommon.ContainCheck(verifyResult, targetValue))
                     {
                         bfind = true;
-                        propertieName = "verifyResult";
+                        propertyName = "verifyResult";
                     }
 
                     if (StringCommon.ContainCheck(verifySignerName, targetValue))
                     {
                         bfind = true;
-                        propertieName = "verifySignerName";
+                        propertyName = "verifySignerName";
                     }
                     
 
@@ -442,7 +442,7 @@ namespace winEVVORIOEx.WIN_EVVORIO_EX.BEAT_MONITOR.SYS_INFO
                         processItem.name = row[i][index_col.name.ToString()].ToString();
                         processItem.fileName = row[i][index_col.fileName.ToString()].ToString();
                         processItem.path = row[i][index_col.path.ToString()].ToString();
-                        processItem.propertieName = propertieName.ToString();
+                        processItem.propertyName = propertyName.ToString();
 
                         retList.Add(processItem);
                     }
